@@ -1,0 +1,1136 @@
+internal partial class Module1
+{
+	internal static void InitVectorZero()
+	{
+		na = MakeVectorRegister(0f, 0f, 0f, 0f);
+	}
+
+	internal static void InitVectorOne()
+	{
+		pg = MakeVectorRegister(1f, 1f, 1f, 1f);
+	}
+
+	internal static void InitVectorUnitW()
+	{
+		qm = MakeVectorRegister(0f, 0f, 0f, 1f);
+	}
+
+	internal static void InitVectorSmallNumber()
+	{
+		rp = MakeVectorRegister(1E-08f, 1E-08f, 1E-08f, 1E-08f);
+	}
+
+	internal static void InitVectorHundredth()
+	{
+		rr = MakeVectorRegister(0.01f, 0.01f, 0.01f, 0.01f);
+	}
+
+	internal static void InitVectorNegateW()
+	{
+		pa = MakeVectorRegister(1f, 1f, 1f, -1f);
+	}
+
+	internal static void InitVectorHalf()
+	{
+		rq = MakeVectorRegister(0.5f, 0.5f, 0.5f, 0.5f);
+	}
+
+	internal static void InitVectorNegateXYZ()
+	{
+		pu = MakeVectorRegister(-1f, -1f, -1f, 1f);
+	}
+
+	internal static void InitVectorNegateYW()
+	{
+		rt = MakeVectorRegister(1f, -1f, 1f, -1f);
+	}
+
+	internal static void InitVectorNegateZW()
+	{
+		px = MakeVectorRegister(1f, 1f, -1f, -1f);
+	}
+
+	internal static void InitVectorNegateXW()
+	{
+		rf = MakeVectorRegister(-1f, 1f, 1f, -1f);
+	}
+
+	internal static void InitVectorDelta()
+	{
+		rs = MakeVectorRegister(1E-05f, 1E-05f, 1E-05f, 1E-05f);
+	}
+
+	internal static void InitVectorOnes()
+	{
+		qx = MakeVectorRegister(1f, 1f, 1f, 1f);
+	}
+
+	[System.Runtime.CompilerServices.SpecialName]
+	internal unsafe static FFilename* CopyFilename(FFilename* _result, FFilename* Filename)
+	{
+		// FFilename is copied through its FString layout, so it must begin with an FString.
+		blb((FString*)_result, (FString*)Filename);
+		return _result;
+	}
+
+	internal unsafe static void ShowAboutScreen()
+	{
+		if (aae == null)
+		{
+			// The 12-byte block is laid out with the frame root at offset 4 and the panel root at
+			// offset 8, and the offsets below depend on that.
+			FAboutScreen* ptr2 = (FAboutScreen*)(@new(12u));
+			// The flag stays false only if the constructor throws; the finally block then frees
+			// the raw block so it does not leak.
+			bool flag2 = false;
+			FAboutScreen* value;
+			try
+			{
+				if (ptr2 != null)
+				{
+					value = atp(ptr2);
+					flag2 = true;
+				}
+				else
+				{
+					value = null;
+					flag2 = true;
+				}
+			}
+			finally
+			{
+				if (!flag2)
+				{
+					delete((void*)ptr2);
+				}
+			}
+			// The screen is created once and cached. Later calls only show it again.
+			aae = value;
+		}
+		FAboutScreen* ptr3 = aae;
+		FrameRootArrow((gs*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(AboutPanelRootToPanel((gt*)((nint)(nuint)ptr3 + 8)));
+	}
+
+	internal unsafe static void AboutScreenOnEvent(FAboutScreen* _self, ECallbackEventType Event)
+	{
+		// Gaining focus disables the frame's window (0) and losing focus re-enables it (1). Other
+		// events leave the window unchanged.
+		if (Event != ECallbackEventType.Focused)
+		{
+			if (Event == ECallbackEventType.Lost_Focus)
+			{
+				EnableWindow(FrameRootArrow((gs*)((nint)_self + 4)).GetWindowHandle(), 1);
+			}
+		}
+		else
+		{
+			EnableWindow(FrameRootArrow((gs*)((nint)_self + 4)).GetWindowHandle(), 0);
+		}
+	}
+
+	/// <summary>
+	/// The browser ticks in every mode: always, while paused, and in the editor.
+	/// </summary>
+	internal unsafe static uint ContentBrowserIsTickable(FContentBrowser* _self)
+	{
+		return 1u;
+	}
+
+	internal unsafe static uint ContentBrowserIsTickableWhenPaused(FContentBrowser* _self)
+	{
+		return 1u;
+	}
+
+	internal unsafe static uint ContentBrowserIsTickableInEditor(FContentBrowser* _self)
+	{
+		return 1u;
+	}
+
+	/// <summary>
+	/// Bit 0 of the flag selects a deleting destruction. Without it the object is only destructed
+	/// and its memory is kept.
+	/// </summary>
+	internal unsafe static void* StringArrayDeletingDestructor(bp* _self, uint P_0_DeletingFlag)
+	{
+		byi(_self);
+		if ((P_0_DeletingFlag & 1) != 0)
+		{
+			delete(_self);
+		}
+		return _self;
+	}
+
+	internal unsafe static int CompareClassNames(UClass* A, UClass* B)
+	{
+		// Class names are compared without regard to case, using the FString at offset 72 of the
+		// object that bqq returns.
+		return appStricmp(bzp((FString*)((nint)(nuint)bqq(A, 0u) + 72)), bzp((FString*)((nint)(nuint)bqq(B, 0u) + 72)));
+	}
+
+	internal unsafe static void DestructSupportedCommandType(FObjectSupportedCommandType* _self)
+	{
+		blc((FString*)((nint)_self + 8));
+	}
+
+	/// <summary>
+	/// The result is 0 when the control is gone or no output string was given.
+	/// </summary>
+	internal unsafe static int ContentBrowserGenerateSelectedAssetString(FContentBrowser* _self, FString* out_ResultString)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		int result = 0;
+		if (mContentBrowserControl != null && out_ResultString != null)
+		{
+			result = mContentBrowserControl.GenerateSelectedAssetString(out_ResultString);
+		}
+		return result;
+	}
+
+	internal unsafe static uint ContentBrowserAllowPackageSave(FContentBrowser* _self, UPackage* PackageToSave)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		return 1u;
+	}
+
+	internal unsafe static void DestructSelectedAssetInfo(FSelectedAssetInfo* _self)
+	{
+		blc((FString*)((nint)_self + 4));
+	}
+
+	internal unsafe static uint AssetPathPassesPrimaryCheck(FString* AssetPathName)
+	{
+		// Any input the check rejects gives 0, and anything else gives 1.
+		if (!bbo(bbc(AssetPathName)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	internal unsafe static uint AssetPathPassesSecondaryCheck(FString* AssetPathName)
+	{
+		if (!bbp(bbc(AssetPathName)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	internal unsafe static void ContentBrowserResize(FContentBrowser* _self, HWND__* hWndParent, int x, int y, int Width, int Height)
+	{
+		BrowserRootArrow((gu*)((nint)_self + 12)).Resize(hWndParent, x, y, Width, Height);
+	}
+
+	internal unsafe static void ContentBrowserSetFocus(FContentBrowser* _self)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		if (mContentBrowserControl != null)
+		{
+			mContentBrowserControl.SetFocus();
+		}
+		avd(_self);
+	}
+
+	internal unsafe static cs* ContentBrowserGetSharedThumbnailClasses(FContentBrowser* _self)
+	{
+		return BrowserRootToControl((gu*)((nint)_self + 12)).GetSharedThumbnailClasses();
+	}
+
+	internal unsafe static gg* ContentBrowserGetBrowsableObjectTypeMap(FContentBrowser* _self)
+	{
+		return BrowserRootToControl((gu*)((nint)_self + 12)).GetBrowsableObjectTypeMap();
+	}
+
+	internal unsafe static void ContentBrowserTick(FContentBrowser* _self, float DeltaTime)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 8));
+		if (mContentBrowserControl != null)
+		{
+			mContentBrowserControl.Tick();
+		}
+	}
+
+	internal unsafe static void ContentBrowserSyncToObjects(FContentBrowser* _self, bq* InObjects)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		if (mContentBrowserControl != null)
+		{
+			mContentBrowserControl.SyncToObjects(InObjects);
+		}
+	}
+
+	internal unsafe static void ContentBrowserSyncToPackages(FContentBrowser* _self, cj* InPackages)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		if (mContentBrowserControl != null)
+		{
+			mContentBrowserControl.SyncToPackages(InPackages);
+		}
+	}
+
+	internal unsafe static void ContentBrowserCreateCollection(FContentBrowser* _self, FString* InCollectionName)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		if (mContentBrowserControl != null)
+		{
+			// Collections made through the browser are always local.
+			mContentBrowserControl.CreateCollection(bbc(InCollectionName), ContentBrowser.EBrowserCollectionType.Local);
+		}
+	}
+
+	internal unsafe static void ContentBrowserDestroyCollection(FContentBrowser* _self, FString* InCollectionName)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		if (mContentBrowserControl != null)
+		{
+			mContentBrowserControl.DestroyCollection(bbc(InCollectionName), ContentBrowser.EBrowserCollectionType.Local);
+		}
+	}
+
+	internal unsafe static void ContentBrowserSelectCollection(FContentBrowser* _self, FString* InCollectionToSelect, EGADCollection.Type InCollectionType)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		if (mContentBrowserControl != null)
+		{
+			mContentBrowserControl.SelectCollection(bbc(InCollectionToSelect), InCollectionType);
+		}
+	}
+
+	internal unsafe static void ContentBrowserGoToSearch(FContentBrowser* _self)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		if (mContentBrowserControl != null)
+		{
+			mContentBrowserControl.GoToSearch();
+		}
+	}
+
+	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType Event)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)(nuint)_self + 4));
+		if (mContentBrowserControl != null)
+		{
+			// The switch is offset by 25, so case 0 is event value 25, case 35 is 60, case 36 is
+			// 61, case 40 is 65 and case 41 is 66. Every other value from 25 to 64 is ignored, as
+			// is any value outside 25 to 66.
+			switch ((int)(Event - 25))
+			{
+			case 0:
+				// The int at offset 8 gates reloading the selection. When it is zero, event value
+				// 25 does nothing.
+				if (*(int*)((nint)(nuint)_self + 8) != 0)
+				{
+					mContentBrowserControl.LoadSelectedObjectsIfNeeded();
+				}
+				break;
+			case 1:
+			case 2:
+			case 3:
+			case 4:
+			case 5:
+			case 6:
+			case 7:
+			case 8:
+			case 9:
+			case 10:
+			case 11:
+			case 12:
+			case 13:
+			case 14:
+			case 15:
+			case 16:
+			case 17:
+			case 18:
+			case 19:
+			case 20:
+			case 21:
+			case 22:
+			case 23:
+			case 24:
+			case 25:
+			case 26:
+			case 27:
+			case 28:
+			case 29:
+			case 30:
+			case 31:
+			case 32:
+			case 33:
+			case 34:
+			case 38:
+			case 39:
+				break;
+			case 35:
+				mContentBrowserControl.OnPendingGarbageCollection();
+				break;
+			case 36:
+				// This path refreshes the asset list UI and the package list. It resyncs the
+				// selection only when the int at offset 8 is non-zero.
+				mContentBrowserControl.RequestAssetListUpdate(AssetListRefreshMode.UIOnly, 0, 1u);
+				mContentBrowserControl.RequestPackageListUpdate(false, 0);
+				if (*(int*)((nint)(nuint)_self + 8) != 0)
+				{
+					mContentBrowserControl.SyncSelectedObjectsWithGlobalSelectionSet();
+				}
+				break;
+			case 37:
+				break;
+			case 40:
+				mContentBrowserControl.EnableWindow(bEnable: false);
+				break;
+			case 41:
+				mContentBrowserControl.EnableWindow(bEnable: true);
+				break;
+			}
+		}
+	}
+
+	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType InType, uint InFlags)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)(nuint)_self + 4));
+		// Only property-changed events with bit 0 of InFlags set cause a refresh. For example,
+		// flags 3 refresh and flags 2 do not.
+		if (mContentBrowserControl != null && InType == ECallbackEventType.ObjectPropertyChanged && ((int)InFlags & 1) != 0)
+		{
+			mContentBrowserControl.RequestAssetListUpdate(AssetListRefreshMode.UIOnly, 0, 1u);
+			mContentBrowserControl.RequestPackageListUpdate(false, 0);
+			mContentBrowserControl.RequestSCCStateUpdate();
+		}
+	}
+
+	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType Event, UObject* InObject)
+	{
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)(nuint)_self + 4));
+		// Only ObjectModified events reach the control, and they request a thumbnail status update
+		// for InObject.
+		if (mContentBrowserControl != null && Event == ECallbackEventType.ObjectModified)
+		{
+			mContentBrowserControl.OnObjectModification(InObject, ContentBrowser.AssetStatusUpdateFlags.Thumbnail);
+		}
+	}
+
+	internal unsafe static void DestructFileDialog(WxFileDialog* _self)
+	{
+		bra((wxFileDialog*)_self);
+	}
+
+	[System.Security.SecuritySafeCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal unsafe static gs* FrameRootConstruct(gs* _self)
+	{
+		// The handle is allocated with no target and stored as a 32-bit value in the first four
+		// bytes of the slot. Assign must run before Arrow or ToFrame return anything but null.
+		System.IntPtr pointer = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+		*(int*)_self = (int)pointer.ToPointer();
+		return _self;
+	}
+
+	[System.Security.SecurityCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal unsafe static void FrameRootDestruct(gs* _self)
+	{
+		// Destruct frees the handle and zeroes the slot. Any later access passes zero to
+		// GCHandle.FromIntPtr, which throws, so the slot must be constructed again before reuse.
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		gCHandle.Free();
+		*(int*)_self = 0;
+	}
+
+	[System.Diagnostics.DebuggerStepThrough]
+	[System.Security.SecurityCritical]
+	internal unsafe static gs* FrameRootAssign(gs* _self, MWPFFrame WPFFrame)
+	{
+		// Assign replaces only the target; the handle value stored in the slot stays the same.
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		gCHandle.Target = WPFFrame;
+		return _self;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal unsafe static MWPFFrame FrameRootToFrame(gs* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		return (MWPFFrame)gCHandle.Target;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal unsafe static MWPFFrame FrameRootArrow(gs* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		return (MWPFFrame)gCHandle.Target;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal unsafe static gt* AboutPanelRootConstruct(gt* _self)
+	{
+		System.IntPtr pointer = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+		*(int*)_self = (int)pointer.ToPointer();
+		return _self;
+	}
+
+	[System.Diagnostics.DebuggerStepThrough]
+	[System.Security.SecurityCritical]
+	internal unsafe static void AboutPanelRootDestruct(gt* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		gCHandle.Free();
+		*(int*)_self = 0;
+	}
+
+	[System.Diagnostics.DebuggerStepThrough]
+	[System.Security.SecurityCritical]
+	internal unsafe static gt* AboutPanelRootAssign(gt* _self, MAboutScreenPanel AboutScreenPanel)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		gCHandle.Target = AboutScreenPanel;
+		return _self;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal unsafe static MAboutScreenPanel AboutPanelRootToPanel(gt* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		return (MAboutScreenPanel)gCHandle.Target;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal unsafe static MAboutScreenPanel AboutPanelRootArrow(gt* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		return (MAboutScreenPanel)gCHandle.Target;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal unsafe static gu* BrowserRootConstruct(gu* _self)
+	{
+		System.IntPtr pointer = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+		*(int*)_self = (int)pointer.ToPointer();
+		return _self;
+	}
+
+	[System.Security.SecurityCritical]
+	[System.Diagnostics.DebuggerStepThrough]
+	internal unsafe static void BrowserRootDestruct(gu* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		gCHandle.Free();
+		*(int*)_self = 0;
+	}
+
+	[System.Diagnostics.DebuggerStepThrough]
+	[System.Security.SecurityCritical]
+	internal unsafe static gu* BrowserRootAssign(gu* _self, MContentBrowserControl ContentBrowserControl)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		gCHandle.Target = ContentBrowserControl;
+		return _self;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal unsafe static MContentBrowserControl BrowserRootToControl(gu* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		return (MContentBrowserControl)gCHandle.Target;
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal unsafe static MContentBrowserControl BrowserRootArrow(gu* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		return (MContentBrowserControl)gCHandle.Target;
+	}
+
+	internal unsafe static void DestructContainerA(hk* _self)
+	{
+		bqk((hn*)_self);
+	}
+
+	internal unsafe static void DestructContainerB(hl* _self)
+	{
+		bql((ho*)_self);
+	}
+
+	internal unsafe static void DestructContainerC(gy* _self)
+	{
+		bqk((hn*)_self);
+	}
+
+	internal unsafe static void DestructContainerD(hc* _self)
+	{
+		bql((ho*)_self);
+	}
+
+	[System.Security.SecuritySafeCritical]
+	internal unsafe static System.Collections.Generic.Dictionary<string, int> DictionaryRootToDictionary(hm* _self)
+	{
+		nint value = new System.IntPtr(*(int*)_self);
+		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+		return (System.Collections.Generic.Dictionary<string, int>)gCHandle.Target;
+	}
+
+	/// <summary>
+	/// This matches DestructSupportedCommandType for the FString at offset 8, and also frees the
+	/// object when bit 0 of the flag is set.
+	/// </summary>
+	internal unsafe static void* SupportedCommandTypeDeletingDestructor(FObjectSupportedCommandType* _self, uint P_0_DeletingFlag)
+	{
+		blc((FString*)((nint)_self + 8));
+		if ((P_0_DeletingFlag & 1) != 0)
+		{
+			delete(_self);
+		}
+		return _self;
+	}
+
+	internal unsafe static void DestructObjectArray(cp* _self)
+	{
+		bsn((df*)_self);
+	}
+
+	/// <summary>
+	/// The config is 14 ints. Offsets 4, 8, 12 and 20 start at 1 and all the others start at 0.
+	/// </summary>
+	internal unsafe static FGameAssetDatabaseStartupConfig* ConstructStartupConfig(FGameAssetDatabaseStartupConfig* _self)
+	{
+		*(int*)_self = 0;
+		*(int*)((nint)_self + 4) = 1;
+		*(int*)((nint)_self + 8) = 1;
+		*(int*)((nint)_self + 12) = 1;
+		*(int*)((nint)_self + 16) = 0;
+		*(int*)((nint)_self + 20) = 1;
+		*(int*)((nint)_self + 24) = 0;
+		*(int*)((nint)_self + 28) = 0;
+		*(int*)((nint)_self + 32) = 0;
+		*(int*)((nint)_self + 36) = 0;
+		*(int*)((nint)_self + 40) = 0;
+		*(int*)((nint)_self + 44) = 0;
+		*(int*)((nint)_self + 48) = 0;
+		*(int*)((nint)_self + 52) = 0;
+		return _self;
+	}
+
+	internal static string ValidateBranchName(string InBranchName)
+	{
+		// A slash at index 0 is only warned about and the name is returned as is. For "main/sub"
+		// the part before the first slash, "main", is returned. A name with no slash is returned
+		// unchanged, and a null name throws.
+		int num = InBranchName.IndexOf("/");
+		if (num == 0)
+		{
+			bbk(EName.Warning, string.Format("Encountered entry with branch name {0}. I don't know how to fix it!", InBranchName));
+			return InBranchName;
+		}
+		if (num > 0)
+		{
+			string text = InBranchName.Substring(0, num);
+			bbk(EName.Warning, string.Format("Encountered entry with branch name {0}. Fixed it; new name is {1}", InBranchName, text));
+			return text;
+		}
+		return InBranchName;
+	}
+
+	internal unsafe static void DestructIndexA(id* _self)
+	{
+		cbm((io*)_self);
+	}
+
+	internal unsafe static void DestructIndexB(ie* _self)
+	{
+		cbm((io*)_self);
+	}
+
+	internal unsafe static void DestructIndexC(ig* _self)
+	{
+		cbm((io*)_self);
+	}
+
+	internal unsafe static void DestructIndexD(ih* _self)
+	{
+		cbm((io*)_self);
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool CanCommitChanges(FGameAssetDatabase* _self)
+	{
+		int result;
+		// Changes can be committed only when both ints at offsets 200 and 208 are zero and unit
+		// testing is off. Any non-zero value blocks the commit.
+		if (*(int*)((nint)_self + 200) == 0 && *(int*)((nint)_self + 208) == 0 && GIsUnitTesting == 0)
+		{
+			result = 1;
+		}
+		else
+		{
+			result = 0;
+		}
+		return (byte)result != 0;
+	}
+
+	internal unsafe static uint CreateTagNative(FGameAssetDatabase* _self, FString* InTag)
+	{
+		if (!aww(_self, bbc(InTag)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	internal unsafe static uint DestroyTagNative(FGameAssetDatabase* _self, FString* InTag)
+	{
+		if (!awx(_self, bbc(InTag)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	internal unsafe static uint RemoveTagFromAssetsNative(FGameAssetDatabase* _self, bp* InAssetFullNames, FString* InTag)
+	{
+		if (!awu(_self, bbe(InAssetFullNames), bbc(InTag)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	internal unsafe static uint AddTagToAssetsNative(FGameAssetDatabase* _self, bp* InAssetFullNames, FString* InTag)
+	{
+		if (!awt(_self, bbe(InAssetFullNames), bbc(InTag)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool CopyTag(FGameAssetDatabase* _self, string InCurrentTagName, string InNewTagName, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bInMove)
+	{
+		System.Collections.Generic.List<string> InAssetFullNames = null;
+		// The name check ignores case, so "Foo" to "foo" throws rather than copying a tag onto
+		// itself.
+		if (InCurrentTagName.Equals(InNewTagName, System.StringComparison.OrdinalIgnoreCase))
+		{
+			throw new System.SystemException("Incoming tag names must not be the same!");
+		}
+		// The steps run in this order: read the old tag's assets, create the new tag, add the
+		// assets, then destroy the old tag only when moving. A failure part-way returns false
+		// without undoing the earlier steps.
+		awz(_self, InCurrentTagName, out InAssetFullNames);
+		if (!aww(_self, InNewTagName))
+		{
+			return false;
+		}
+		// An empty asset list skips the add step, so copying an unused tag still creates the new
+		// one.
+		if (InAssetFullNames.Count > 0 && !awt(_self, InAssetFullNames, InNewTagName))
+		{
+			return false;
+		}
+		if (bInMove && !awx(_self, InCurrentTagName))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	internal unsafe static uint CreateCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType)
+	{
+		if (!axb(_self, bbc(InCollectionName), InType))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool DestroyCollection(FGameAssetDatabase* _self, string InCollectionName, EGADCollection.Type InType)
+	{
+		// Local collections take their own removal path and always report success. Unknown types
+		// fall back to the shared collection tag.
+		ESystemTagType tagType = ESystemTagType.SharedCollection;
+		switch (InType)
+		{
+		case EGADCollection.Type.Shared:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Private:
+			tagType = ESystemTagType.PrivateCollection;
+			break;
+		default:
+			if (InType == EGADCollection.Type.Local)
+			{
+				axe(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName));
+				return true;
+			}
+			break;
+		}
+		return awx(_self, MakeSystemTag(tagType, InCollectionName));
+	}
+
+	internal unsafe static uint DestroyCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType)
+	{
+		if (!DestroyCollection(_self, bbc(InCollectionName), InType))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool CopyCollection(FGameAssetDatabase* _self, string InCurrentCollectionName, EGADCollection.Type InCurrentType, string InNewCollectionName, EGADCollection.Type InNewType, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool bInMove)
+	{
+		System.Collections.Generic.List<string> InAssetFullNames = null;
+		// The same-name check applies only when the types match. The same name with a different
+		// type is a valid copy, for example a private collection to a shared one.
+		if (InCurrentType == InNewType && InCurrentCollectionName.Equals(InNewCollectionName, System.StringComparison.OrdinalIgnoreCase))
+		{
+			throw new System.SystemException("Incoming collection names must not be the same!");
+		}
+		ESystemTagType tagType;
+		switch (InCurrentType)
+		{
+		default:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Shared:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Private:
+			tagType = ESystemTagType.PrivateCollection;
+			break;
+		case EGADCollection.Type.Local:
+			tagType = ESystemTagType.LocalCollection;
+			break;
+		}
+		string InTag = MakeSystemTag(tagType, InCurrentCollectionName);
+		awz(_self, InTag, out InAssetFullNames);
+		if (!axb(_self, InNewCollectionName, InNewType))
+		{
+			return false;
+		}
+		// The add step is skipped for an empty source, and a move still destroys the source
+		// afterwards.
+		if (InAssetFullNames.Count > 0 && !AddAssetsToCollection(_self, InNewCollectionName, InNewType, InAssetFullNames))
+		{
+			return false;
+		}
+		if (bInMove && !DestroyCollection(_self, InCurrentCollectionName, InCurrentType))
+		{
+			return false;
+		}
+		return true;
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool AddAssetsToCollection(FGameAssetDatabase* _self, string InCollectionName, EGADCollection.Type InType, System.Collections.Generic.ICollection<string> InAssetFullNames)
+	{
+		// Unknown types are treated as shared, matching DestroyCollection.
+		ESystemTagType tagType = ESystemTagType.SharedCollection;
+		switch (InType)
+		{
+		case EGADCollection.Type.Shared:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Private:
+			tagType = ESystemTagType.PrivateCollection;
+			break;
+		default:
+			if (InType == EGADCollection.Type.Local)
+			{
+				return AddAssetsToLocalCollection(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName), InAssetFullNames);
+			}
+			break;
+		}
+		return awt(_self, InAssetFullNames, MakeSystemTag(tagType, InCollectionName));
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool AddAssetsToLocalCollection(FGameAssetDatabase* _self, string InTag, System.Collections.Generic.ICollection<string> InAssetFullNames)
+	{
+		bool result = false;
+		// False is returned only when the tag is not a local-collection tag. Otherwise the result
+		// is true whatever each per-asset call does, and an empty asset list also gives true.
+		if (GetSystemTagType(InTag) == ESystemTagType.LocalCollection)
+		{
+			foreach (string InAssetFullName in InAssetFullNames)
+			{
+				bool bStrictMatch = false;
+				axx(_self, InAssetFullName, InTag, bStrictMatch);
+			}
+			result = true;
+		}
+		return result;
+	}
+
+	internal unsafe static uint AddAssetsToCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* InAssetFullNames)
+	{
+		if (!AddAssetsToCollection(_self, bbc(InCollectionName), InType, bbe(InAssetFullNames)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	internal unsafe static uint RemoveAssetsFromCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* InAssetFullNames)
+	{
+		if (!RemoveAssetsFromCollection(_self, bbc(InCollectionName), InType, bbe(InAssetFullNames)))
+		{
+			return 0u;
+		}
+		return 1u;
+	}
+
+	internal unsafe static void GetAssetsInCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* OutAssetFullNames)
+	{
+		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
+		string text = bbc(InCollectionName);
+		ESystemTagType tagType;
+		switch (InType)
+		{
+		default:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Shared:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Private:
+			tagType = ESystemTagType.PrivateCollection;
+			break;
+		case EGADCollection.Type.Local:
+			tagType = ESystemTagType.LocalCollection;
+			break;
+		}
+		string InTag = MakeSystemTag(tagType, text);
+		awz(_self, InTag, out list);
+		bbf(list, OutAssetFullNames);
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool RemoveAssetsFromCollection(FGameAssetDatabase* _self, string InCollectionName, EGADCollection.Type InType, System.Collections.Generic.ICollection<string> InAssetFullNames)
+	{
+		ESystemTagType tagType = ESystemTagType.SharedCollection;
+		switch (InType)
+		{
+		case EGADCollection.Type.Shared:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Private:
+			tagType = ESystemTagType.PrivateCollection;
+			break;
+		default:
+			if (InType == EGADCollection.Type.Local)
+			{
+				return RemoveAssetsFromLocalCollection(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName), InAssetFullNames);
+			}
+			break;
+		}
+		return awu(_self, InAssetFullNames, MakeSystemTag(tagType, InCollectionName));
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal unsafe static bool RemoveAssetsFromLocalCollection(FGameAssetDatabase* _self, string InTag, System.Collections.Generic.ICollection<string> InAssetFullNames)
+	{
+		bool result = false;
+		// As with adding, only local-collection tags are accepted, and the result ignores the
+		// outcome of each removal.
+		if (GetSystemTagType(InTag) == ESystemTagType.LocalCollection)
+		{
+			foreach (string InAssetFullName in InAssetFullNames)
+			{
+				axy(_self, InAssetFullName, InTag);
+			}
+			result = true;
+		}
+		return result;
+	}
+
+	internal static ESystemTagType GetSystemTagType(string Tag)
+	{
+		// A system tag has the form "[Type]Value". The text between the brackets is looked up in
+		// GADDefs.SystemTagTypeNames and its index becomes the enum value, so that array's order
+		// must match ESystemTagType. An empty string, a missing ']' or an unknown name gives
+		// Invalid.
+		if (Tag.Length > 0 && Tag[0] == '[' && Tag.Length > 0 && Tag[0] == '[')
+		{
+			int num = Tag.IndexOf(']');
+			if (num != -1)
+			{
+				string value = Tag.Substring(1, num - 1);
+				int num2 = System.Array.IndexOf(GADDefs.SystemTagTypeNames, value);
+				if (num2 != -1)
+				{
+					return (ESystemTagType)num2;
+				}
+			}
+		}
+		return ESystemTagType.Invalid;
+	}
+
+	internal static string GetTagValue(string Tag)
+	{
+		// The value is everything after the first ']'. For private collections it is also cut
+		// after the first user delimiter, so "[T]user<delim>Name" yields "Name". Tags that do not
+		// start with '[' or have no ']' yield an empty string.
+		if (Tag.Length > 0 && Tag[0] == '[' && Tag.Length > 0 && Tag[0] == '[')
+		{
+			int num = Tag.IndexOf(']');
+			if (num != -1)
+			{
+				string result = Tag.Substring(num + 1);
+				if (Tag.Length > 0 && Tag[0] == '[' && GetSystemTagType(Tag) == ESystemTagType.PrivateCollection)
+				{
+					int num2 = result.IndexOf(GADDefs.PrivateCollectionUserDelimiter);
+					if (num2 != -1)
+					{
+						result = result.Substring(num2 + 1);
+					}
+				}
+				return result;
+			}
+		}
+		return string.Empty;
+	}
+
+	/// <summary>
+	/// The result is "[" + type name + "]" + value. For example, type name "X" and value "Foo" give
+	/// "[X]Foo". Private collection values first go through axo, and GetTagValue strips the part
+	/// before the delimiter again.
+	/// </summary>
+	internal static string MakeSystemTag(ESystemTagType InSystemTagType, string TagValue)
+	{
+		if (InSystemTagType == ESystemTagType.PrivateCollection)
+		{
+			TagValue = axo(TagValue);
+		}
+		return string.Concat(string.Concat("[" + GADDefs.SystemTagTypeNames[(int)InSystemTagType], "]"), TagValue);
+	}
+
+	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+	internal static bool IsCollectionTagOfType(string Tag, EGADCollection.Type InType)
+	{
+		// Unknown collection types are matched as shared, as elsewhere in this file.
+		ESystemTagType tagType;
+		switch (InType)
+		{
+		default:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Shared:
+			tagType = ESystemTagType.SharedCollection;
+			break;
+		case EGADCollection.Type.Private:
+			tagType = ESystemTagType.PrivateCollection;
+			break;
+		case EGADCollection.Type.Local:
+			tagType = ESystemTagType.LocalCollection;
+			break;
+		}
+		int result;
+		if (Tag.Length > 0 && Tag[0] == '[' && GetSystemTagType(Tag) == tagType)
+		{
+			result = 1;
+		}
+		else
+		{
+			result = 0;
+		}
+		return (byte)result != 0;
+	}
+
+	internal unsafe static int CompareStrings(FString* A, FString* B)
+	{
+		return appStricmp(bzp(A), bzp(B));
+	}
+
+	internal unsafe static string GetDatabaseName(FGameAssetDatabase* _self)
+	{
+		return bbc((FString*)((nint)_self + 4));
+	}
+
+	internal unsafe static void DestructIndexMap(ij* _self)
+	{
+		cbb((im*)_self);
+	}
+
+	/// <summary>
+	/// The ints at offsets 0, 4, 68 and 72 are copied directly, and the members at 8, 20, 32, 44
+	/// and 56 go through their own copy helpers. The layout must match FPickColorStruct exactly.
+	/// </summary>
+	internal unsafe static FPickColorStruct* CopyPickColorStruct(FPickColorStruct* _self, FPickColorStruct* InColor)
+	{
+		*(int*)_self = *(int*)InColor;
+		*(int*)((nint)_self + 4) = *(int*)((nint)InColor + 4);
+		cam((da*)((nint)_self + 8), (da*)((nint)InColor + 8));
+		cap((db*)((nint)_self + 20), (db*)((nint)InColor + 20));
+		cas((dc*)((nint)_self + 32), (dc*)((nint)InColor + 32));
+		caw((dd*)((nint)_self + 44), (dd*)((nint)InColor + 44));
+		cdg((bq*)((nint)_self + 56), (bq*)((nint)InColor + 56));
+		*(int*)((nint)_self + 68) = *(int*)((nint)InColor + 68);
+		*(int*)((nint)_self + 72) = *(int*)((nint)InColor + 72);
+		return _self;
+	}
+
+	internal unsafe static void TickColorPickerWPF()
+	{
+		// The count is read again on every pass. Only pickers whose parent frame window is visible
+		// are ticked, so hidden pickers cost nothing per frame.
+		for (uint num = 0u; num < MColorPickerPanel.GetNumColorPickerPanels(); num++)
+		{
+			MColorPickerPanel staticColorPicker = MColorPickerPanel.GetStaticColorPicker(num);
+			MWPFFrame parentFrame = staticColorPicker.GetParentFrame();
+			if (staticColorPicker != null && parentFrame != null && IsWindowVisible(parentFrame.GetWindowHandle()) != 0)
+			{
+				staticColorPicker.Tick();
+			}
+		}
+	}
+
+	internal unsafe static void ShowImportColorsScreen()
+	{
+		if (aef == null)
+		{
+			// This uses the same create-once pattern and 12-byte layout as the about screen: frame
+			// root at offset 4 and content root at offset 8.
+			FImportColorsScreen* ptr2 = (FImportColorsScreen*)(@new(12u));
+			bool flag2 = false;
+			FImportColorsScreen* value;
+			try
+			{
+				if (ptr2 != null)
+				{
+					value = azd(ptr2);
+					flag2 = true;
+				}
+				else
+				{
+					value = null;
+					flag2 = true;
+				}
+			}
+			finally
+			{
+				if (!flag2)
+				{
+					delete((void*)ptr2);
+				}
+			}
+			aef = value;
+		}
+		FImportColorsScreen* ptr3 = aef;
+		FrameRootArrow((gs*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(baa((iu*)((nint)(nuint)ptr3 + 8)));
+	}
+}

@@ -13,6 +13,7 @@ using System.Windows.Media.Imaging;
 
 using ContentBrowser;
 using UnrealEd;
+using static Module1;
 
 internal partial class MContentBrowserControl : IContentBrowserBackendInterface, IDisposable
 {
@@ -493,7 +494,7 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 	[return: MarshalAs( UnmanagedType.U1 )]
 	public virtual unsafe bool CopyTag( string InCurrentTagName, string InNewTagName, [MarshalAs( UnmanagedType.U1 )] bool bInMove )
 	{
-		bool bResult = FGameAssetDatabase.MoveTag( GADPtr, InCurrentTagName, InNewTagName, bInMove );
+		bool bResult = Module1.CopyTag( GADPtr, InCurrentTagName, InNewTagName, bInMove );
 		if( !bResult )
 		{
 			string RequestText = Utils.Localize( "ContentBrowser_Warning_FailedCopyOrRenameTag" );
@@ -576,7 +577,7 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 			break;
 		}
 
-		bResult = FGameAssetDatabase.DestroyCollection( GADPtr, InCollectionName, CollectionType );
+		bResult = Module1.DestroyCollection( GADPtr, InCollectionName, CollectionType );
 		if( bResult == true )
 		{
 			// Update the view
@@ -634,7 +635,7 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 			break;
 		}
 
-		bool bResult = FGameAssetDatabase.CopyCollection( GADPtr, InCurrentCollectionName, CurrentType, InNewCollectionName, NewType, bInMove );
+		bool bResult = Module1.CopyCollection( GADPtr, InCurrentCollectionName, CurrentType, InNewCollectionName, NewType, bInMove );
 		if( bResult )
 		{
 			// Update the view
@@ -670,7 +671,7 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 	[return: MarshalAs( UnmanagedType.U1 )]
 	public virtual bool QuarantineAssets( ICollection<AssetItem> AssetsToQuarantine )
 	{
-		return AddTagToAssets( AssetsToQuarantine, FSystemTag.CreateString( ESystemTagType.Quarantined, "" ) );
+		return AddTagToAssets( AssetsToQuarantine, Module1.MakeSystemTag( ESystemTagType.Quarantined, "" ) );
 	}
 
 	/// <summary>
@@ -679,7 +680,7 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 	[return: MarshalAs( UnmanagedType.U1 )]
 	public virtual bool LiftQuarantine( ICollection<AssetItem> AssetsToRelease )
 	{
-		return RemoveTagFromAssets( AssetsToRelease, FSystemTag.CreateString( ESystemTagType.Quarantined, "" ) );
+		return RemoveTagFromAssets( AssetsToRelease, Module1.MakeSystemTag( ESystemTagType.Quarantined, "" ) );
 	}
 
 	public virtual string MarshalAssetItems( ICollection<AssetItem> InAssetItems )
@@ -987,19 +988,19 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 		{
 			string EachTag = Iter.Current;
 
-			if( FSystemTag.GetType( EachTag ) != CollectionType )
+			if( Module1.GetSystemTagType( EachTag ) != CollectionType )
 			{
 				continue;
 			}
 
 			// Skip private collections that do not belong to the current user
-			if( (CollectionType == ESystemTagType.PrivateCollection) && FSystemTag.IsPrivateCollectionOwnedByUser( EachTag ) == false )
+			if( (CollectionType == ESystemTagType.PrivateCollection) && Module1.IsPrivateCollectionOwnedByUser( EachTag ) == false )
 			{
 				continue;
 			}
 
 			// Add the collection name to the list
-			CollNames.Add( FSystemTag.GetValueString( EachTag ) );
+			CollNames.Add( Module1.GetTagValue( EachTag ) );
 		}
 
 		CollNames.Sort();
@@ -1148,12 +1149,12 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 		String Ticks = DateTime.Now.Ticks.ToString();
 
 		// Locally tag with the ghost tag
-		FGameAssetDatabase.LocallyApplyTag( GADPtr, Asset.FullName, FSystemTag.CreateString( ESystemTagType.Ghost, Ticks ), true);
+		FGameAssetDatabase.LocallyApplyTag( GADPtr, Asset.FullName, Module1.MakeSystemTag( ESystemTagType.Ghost, Ticks ), true);
 	}
 
 	public virtual unsafe void LocallyRemoveUnverifiedTagFromAsset( AssetItem Asset )
 	{
-		FGameAssetDatabase.LocallyRemoveTag( GADPtr, Asset.FullName, FSystemTag.CreateString( ESystemTagType.Unverified, "" ) );
+		FGameAssetDatabase.LocallyRemoveTag( GADPtr, Asset.FullName, Module1.MakeSystemTag( ESystemTagType.Unverified, "" ) );
 	}
 
 	public virtual NameSet GetAssetTypeNames()
@@ -1218,13 +1219,13 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 
 		foreach( String Tag in CreationDateTag )
 		{
-			if( FSystemTag.GetType( Tag ) != ESystemTagType.DateAdded )
+			if( Module1.GetSystemTagType( Tag ) != ESystemTagType.DateAdded )
 			{
 				continue;
 			}
 
 			// Attempt to convert the date from string to DateTime
-			UInt64 Result = Convert.ToUInt64( FSystemTag.GetValueString( Tag ) );
+			UInt64 Result = Convert.ToUInt64( Module1.GetTagValue( Tag ) );
 
 			DateTime Date = new DateTime( (Int64)Result );
 			return Date;
@@ -1791,11 +1792,11 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 		int TotalIterationsRequired;
 		double StartTime = appSeconds();
 
-		// QuickUpdate is tested as a flag on Mode. A full update (bDoFullAssetViewUpdate) picks
-		// ExcludeAll, and a partial one picks LoadedPackagesOnly.
-		QueryUpdateMode Mode = ( !bDoFullAssetViewUpdate )
-							   ? QueryUpdateMode.LoadedPackagesOnly
-							   : QueryUpdateMode.ExcludeAll;
+		// QuickUpdate is tested as a flag on Mode. A full update (bDoFullAssetViewUpdate) never
+		// picks it; a partial one does when the last query allows it. Every query is amortized.
+		QueryUpdateMode Mode = ( !bDoFullAssetViewUpdate && IsCapableOfQuickUpdate() )
+							   ? QueryUpdateMode.Amortizing | QueryUpdateMode.QuickUpdate
+							   : QueryUpdateMode.Amortizing;
 
 		// The query is a state machine advanced once per Tick. StartNewQuery falls through to
 		// GatherObjects within the same call, so gathering begins on the first tick.
@@ -2106,23 +2107,23 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 
 		foreach( string Collection in CollectionList )
 		{
-			if( FSystemTag.CollectionIsOfType( Collection, EGADCollection.Type.SHARED_COLLECTION ) )
+			if( Module1.IsCollectionTagOfType( Collection, EGADCollection.Type.SHARED_COLLECTION ) )
 			{
 				// This is a shared collection.
-				SharedCollections.Add( FSystemTag.GetValueString( Collection ) );
+				SharedCollections.Add( Module1.GetTagValue( Collection ) );
 			}
-			else if( FSystemTag.CollectionIsOfType( Collection, EGADCollection.Type.PRIVATE_COLLECTION ) )
+			else if( Module1.IsCollectionTagOfType( Collection, EGADCollection.Type.PRIVATE_COLLECTION ) )
 			{
 				// only private collections of the current user
-				if( FSystemTag.IsPrivateCollectionOwnedByUser( Collection ) )
+				if( Module1.IsPrivateCollectionOwnedByUser( Collection ) )
 				{
-					PrivateCollections.Add( FSystemTag.GetValueString( Collection ) );
+					PrivateCollections.Add( Module1.GetTagValue( Collection ) );
 				}
 			}
-			else if( FSystemTag.CollectionIsOfType( Collection, EGADCollection.Type.LOCAL_COLLECTION ) )
+			else if( Module1.IsCollectionTagOfType( Collection, EGADCollection.Type.LOCAL_COLLECTION ) )
 			{
 				// all local collections should be enabled (since there is no private portion to reveal)
-				string LocalName = FSystemTag.GetValueString( Collection );
+				string LocalName = Module1.GetTagValue( Collection );
 				LocalCollections.Add( LocalName );
 				// Local collections are also added to the private list, so they show as enabled
 				// alongside the user's private collections.

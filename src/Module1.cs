@@ -79,7 +79,7 @@ internal partial class Module1
 		{
 			// The 12-byte block is laid out with the frame root at offset 4 and the panel root at
 			// offset 8, and the offsets below depend on that.
-			FAboutScreen* ptr2 = (FAboutScreen*)(@new(12u));
+			FAboutScreen* ptr2 = (FAboutScreen*)(NativeNew(12u));
 			// The flag stays false only if the constructor throws; the finally block then frees
 			// the raw block so it does not leak.
 			bool flag2 = false;
@@ -164,7 +164,7 @@ internal partial class Module1
 	{
 		// Class names are compared without regard to case, using the FString at offset 72 of the
 		// object that bqq returns.
-		return appStricmp(bzp((FString*)((nint)(nuint)bqq(A, 0u) + 72)), bzp((FString*)((nint)(nuint)bqq(B, 0u) + 72)));
+		return appStricmp(bzp((FString*)((nint)(nuint)A->GetDefaultObject(0u) + 72)), bzp((FString*)((nint)(nuint)B->GetDefaultObject(0u) + 72)));
 	}
 
 	internal unsafe static void DestructSupportedCommandType(FObjectSupportedCommandType* _self)
@@ -200,7 +200,7 @@ internal partial class Module1
 	internal unsafe static uint AssetPathPassesPrimaryCheck(FString* AssetPathName)
 	{
 		// Any input the check rejects gives 0, and anything else gives 1.
-		if (!bbo(bbc(AssetPathName)))
+		if (!NativeIsAssetValidForLoading(appStringFromFString(AssetPathName)))
 		{
 			return 0u;
 		}
@@ -209,7 +209,7 @@ internal partial class Module1
 
 	internal unsafe static uint AssetPathPassesSecondaryCheck(FString* AssetPathName)
 	{
-		if (!bbp(bbc(AssetPathName)))
+		if (!NativeIsAssetValidForPlacing(appStringFromFString(AssetPathName)))
 		{
 			return 0u;
 		}
@@ -231,12 +231,12 @@ internal partial class Module1
 		avd(_self);
 	}
 
-	internal unsafe static cs* ContentBrowserGetSharedThumbnailClasses(FContentBrowser* _self)
+	internal unsafe static ClassArray* ContentBrowserGetSharedThumbnailClasses(FContentBrowser* _self)
 	{
 		return BrowserRootToControl((gu*)((nint)_self + 12)).GetSharedThumbnailClasses();
 	}
 
-	internal unsafe static gg* ContentBrowserGetBrowsableObjectTypeMap(FContentBrowser* _self)
+	internal unsafe static ClassToBrowsableTypeMap* ContentBrowserGetBrowsableObjectTypeMap(FContentBrowser* _self)
 	{
 		return BrowserRootToControl((gu*)((nint)_self + 12)).GetBrowsableObjectTypeMap();
 	}
@@ -250,7 +250,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ContentBrowserSyncToObjects(FContentBrowser* _self, bq* InObjects)
+	internal unsafe static void ContentBrowserSyncToObjects(FContentBrowser* _self, ObjectSet* InObjects)
 	{
 		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
@@ -259,7 +259,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ContentBrowserSyncToPackages(FContentBrowser* _self, cj* InPackages)
+	internal unsafe static void ContentBrowserSyncToPackages(FContentBrowser* _self, PackageArray* InPackages)
 	{
 		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
@@ -274,7 +274,7 @@ internal partial class Module1
 		if (mContentBrowserControl != null)
 		{
 			// Collections made through the browser are always local.
-			mContentBrowserControl.CreateCollection(bbc(InCollectionName), ContentBrowser.EBrowserCollectionType.Local);
+			mContentBrowserControl.CreateCollection(appStringFromFString(InCollectionName), ContentBrowser.EBrowserCollectionType.CollectionType_LocalCollection);
 		}
 	}
 
@@ -283,7 +283,7 @@ internal partial class Module1
 		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
-			mContentBrowserControl.DestroyCollection(bbc(InCollectionName), ContentBrowser.EBrowserCollectionType.Local);
+			mContentBrowserControl.DestroyCollection(appStringFromFString(InCollectionName), ContentBrowser.EBrowserCollectionType.CollectionType_LocalCollection);
 		}
 	}
 
@@ -292,7 +292,7 @@ internal partial class Module1
 		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
-			mContentBrowserControl.SelectCollection(bbc(InCollectionToSelect), InCollectionType);
+			mContentBrowserControl.SelectCollection(appStringFromFString(InCollectionToSelect), (ContentBrowser.EBrowserCollectionType)InCollectionType);
 		}
 	}
 
@@ -376,10 +376,10 @@ internal partial class Module1
 			case 37:
 				break;
 			case 40:
-				mContentBrowserControl.EnableWindow(bEnable: false);
+				mContentBrowserControl.EnableWindow(bInEnable: false);
 				break;
 			case 41:
-				mContentBrowserControl.EnableWindow(bEnable: true);
+				mContentBrowserControl.EnableWindow(bInEnable: true);
 				break;
 			}
 		}
@@ -682,7 +682,7 @@ internal partial class Module1
 
 	internal unsafe static uint CreateTagNative(FGameAssetDatabase* _self, FString* InTag)
 	{
-		if (!aww(_self, bbc(InTag)))
+		if (!FGameAssetDatabase.CreateTag(_self, appStringFromFString(InTag)))
 		{
 			return 0u;
 		}
@@ -691,7 +691,7 @@ internal partial class Module1
 
 	internal unsafe static uint DestroyTagNative(FGameAssetDatabase* _self, FString* InTag)
 	{
-		if (!awx(_self, bbc(InTag)))
+		if (!FGameAssetDatabase.DestroyTag(_self, appStringFromFString(InTag)))
 		{
 			return 0u;
 		}
@@ -700,7 +700,7 @@ internal partial class Module1
 
 	internal unsafe static uint RemoveTagFromAssetsNative(FGameAssetDatabase* _self, bp* InAssetFullNames, FString* InTag)
 	{
-		if (!awu(_self, bbe(InAssetFullNames), bbc(InTag)))
+		if (!FGameAssetDatabase.RemoveTagFromAssetNames(_self, bbe(InAssetFullNames), appStringFromFString(InTag)))
 		{
 			return 0u;
 		}
@@ -709,7 +709,7 @@ internal partial class Module1
 
 	internal unsafe static uint AddTagToAssetsNative(FGameAssetDatabase* _self, bp* InAssetFullNames, FString* InTag)
 	{
-		if (!awt(_self, bbe(InAssetFullNames), bbc(InTag)))
+		if (!FGameAssetDatabase.AddTagToAssetNames(_self, bbe(InAssetFullNames), appStringFromFString(InTag)))
 		{
 			return 0u;
 		}
@@ -730,17 +730,17 @@ internal partial class Module1
 		// assets, then destroy the old tag only when moving. A failure part-way returns false
 		// without undoing the earlier steps.
 		awz(_self, InCurrentTagName, out InAssetFullNames);
-		if (!aww(_self, InNewTagName))
+		if (!FGameAssetDatabase.CreateTag(_self, InNewTagName))
 		{
 			return false;
 		}
 		// An empty asset list skips the add step, so copying an unused tag still creates the new
 		// one.
-		if (InAssetFullNames.Count > 0 && !awt(_self, InAssetFullNames, InNewTagName))
+		if (InAssetFullNames.Count > 0 && !FGameAssetDatabase.AddTagToAssetNames(_self, InAssetFullNames, InNewTagName))
 		{
 			return false;
 		}
-		if (bInMove && !awx(_self, InCurrentTagName))
+		if (bInMove && !FGameAssetDatabase.DestroyTag(_self, InCurrentTagName))
 		{
 			return false;
 		}
@@ -749,7 +749,7 @@ internal partial class Module1
 
 	internal unsafe static uint CreateCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType)
 	{
-		if (!axb(_self, bbc(InCollectionName), InType))
+		if (!FGameAssetDatabase.CreateCollection(_self, appStringFromFString(InCollectionName), InType))
 		{
 			return 0u;
 		}
@@ -764,26 +764,26 @@ internal partial class Module1
 		ESystemTagType tagType = ESystemTagType.SharedCollection;
 		switch (InType)
 		{
-		case EGADCollection.Type.Shared:
+		case EGADCollection.Type.SHARED_COLLECTION:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Private:
+		case EGADCollection.Type.PRIVATE_COLLECTION:
 			tagType = ESystemTagType.PrivateCollection;
 			break;
 		default:
-			if (InType == EGADCollection.Type.Local)
+			if (InType == EGADCollection.Type.LOCAL_COLLECTION)
 			{
 				axe(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName));
 				return true;
 			}
 			break;
 		}
-		return awx(_self, MakeSystemTag(tagType, InCollectionName));
+		return FGameAssetDatabase.DestroyTag(_self, MakeSystemTag(tagType, InCollectionName));
 	}
 
 	internal unsafe static uint DestroyCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType)
 	{
-		if (!DestroyCollection(_self, bbc(InCollectionName), InType))
+		if (!DestroyCollection(_self, appStringFromFString(InCollectionName), InType))
 		{
 			return 0u;
 		}
@@ -806,19 +806,19 @@ internal partial class Module1
 		default:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Shared:
+		case EGADCollection.Type.SHARED_COLLECTION:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Private:
+		case EGADCollection.Type.PRIVATE_COLLECTION:
 			tagType = ESystemTagType.PrivateCollection;
 			break;
-		case EGADCollection.Type.Local:
+		case EGADCollection.Type.LOCAL_COLLECTION:
 			tagType = ESystemTagType.LocalCollection;
 			break;
 		}
 		string InTag = MakeSystemTag(tagType, InCurrentCollectionName);
 		awz(_self, InTag, out InAssetFullNames);
-		if (!axb(_self, InNewCollectionName, InNewType))
+		if (!FGameAssetDatabase.CreateCollection(_self, InNewCollectionName, InNewType))
 		{
 			return false;
 		}
@@ -842,20 +842,20 @@ internal partial class Module1
 		ESystemTagType tagType = ESystemTagType.SharedCollection;
 		switch (InType)
 		{
-		case EGADCollection.Type.Shared:
+		case EGADCollection.Type.SHARED_COLLECTION:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Private:
+		case EGADCollection.Type.PRIVATE_COLLECTION:
 			tagType = ESystemTagType.PrivateCollection;
 			break;
 		default:
-			if (InType == EGADCollection.Type.Local)
+			if (InType == EGADCollection.Type.LOCAL_COLLECTION)
 			{
 				return AddAssetsToLocalCollection(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName), InAssetFullNames);
 			}
 			break;
 		}
-		return awt(_self, InAssetFullNames, MakeSystemTag(tagType, InCollectionName));
+		return FGameAssetDatabase.AddTagToAssetNames(_self, InAssetFullNames, MakeSystemTag(tagType, InCollectionName));
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -869,7 +869,7 @@ internal partial class Module1
 			foreach (string InAssetFullName in InAssetFullNames)
 			{
 				bool bStrictMatch = false;
-				axx(_self, InAssetFullName, InTag, bStrictMatch);
+				FGameAssetDatabase.LocallyApplyTag(_self, InAssetFullName, InTag, bStrictMatch);
 			}
 			result = true;
 		}
@@ -878,7 +878,7 @@ internal partial class Module1
 
 	internal unsafe static uint AddAssetsToCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* InAssetFullNames)
 	{
-		if (!AddAssetsToCollection(_self, bbc(InCollectionName), InType, bbe(InAssetFullNames)))
+		if (!AddAssetsToCollection(_self, appStringFromFString(InCollectionName), InType, bbe(InAssetFullNames)))
 		{
 			return 0u;
 		}
@@ -887,7 +887,7 @@ internal partial class Module1
 
 	internal unsafe static uint RemoveAssetsFromCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* InAssetFullNames)
 	{
-		if (!RemoveAssetsFromCollection(_self, bbc(InCollectionName), InType, bbe(InAssetFullNames)))
+		if (!RemoveAssetsFromCollection(_self, appStringFromFString(InCollectionName), InType, bbe(InAssetFullNames)))
 		{
 			return 0u;
 		}
@@ -897,20 +897,20 @@ internal partial class Module1
 	internal unsafe static void GetAssetsInCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* OutAssetFullNames)
 	{
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		string text = bbc(InCollectionName);
+		string text = appStringFromFString(InCollectionName);
 		ESystemTagType tagType;
 		switch (InType)
 		{
 		default:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Shared:
+		case EGADCollection.Type.SHARED_COLLECTION:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Private:
+		case EGADCollection.Type.PRIVATE_COLLECTION:
 			tagType = ESystemTagType.PrivateCollection;
 			break;
-		case EGADCollection.Type.Local:
+		case EGADCollection.Type.LOCAL_COLLECTION:
 			tagType = ESystemTagType.LocalCollection;
 			break;
 		}
@@ -925,20 +925,20 @@ internal partial class Module1
 		ESystemTagType tagType = ESystemTagType.SharedCollection;
 		switch (InType)
 		{
-		case EGADCollection.Type.Shared:
+		case EGADCollection.Type.SHARED_COLLECTION:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Private:
+		case EGADCollection.Type.PRIVATE_COLLECTION:
 			tagType = ESystemTagType.PrivateCollection;
 			break;
 		default:
-			if (InType == EGADCollection.Type.Local)
+			if (InType == EGADCollection.Type.LOCAL_COLLECTION)
 			{
 				return RemoveAssetsFromLocalCollection(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName), InAssetFullNames);
 			}
 			break;
 		}
-		return awu(_self, InAssetFullNames, MakeSystemTag(tagType, InCollectionName));
+		return FGameAssetDatabase.RemoveTagFromAssetNames(_self, InAssetFullNames, MakeSystemTag(tagType, InCollectionName));
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -951,7 +951,7 @@ internal partial class Module1
 		{
 			foreach (string InAssetFullName in InAssetFullNames)
 			{
-				axy(_self, InAssetFullName, InTag);
+				FGameAssetDatabase.LocallyRemoveTag(_self, InAssetFullName, InTag);
 			}
 			result = true;
 		}
@@ -1029,13 +1029,13 @@ internal partial class Module1
 		default:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Shared:
+		case EGADCollection.Type.SHARED_COLLECTION:
 			tagType = ESystemTagType.SharedCollection;
 			break;
-		case EGADCollection.Type.Private:
+		case EGADCollection.Type.PRIVATE_COLLECTION:
 			tagType = ESystemTagType.PrivateCollection;
 			break;
-		case EGADCollection.Type.Local:
+		case EGADCollection.Type.LOCAL_COLLECTION:
 			tagType = ESystemTagType.LocalCollection;
 			break;
 		}
@@ -1058,7 +1058,7 @@ internal partial class Module1
 
 	internal unsafe static string GetDatabaseName(FGameAssetDatabase* _self)
 	{
-		return bbc((FString*)((nint)_self + 4));
+		return appStringFromFString((FString*)((nint)_self + 4));
 	}
 
 	internal unsafe static void DestructIndexMap(ij* _self)
@@ -1078,7 +1078,7 @@ internal partial class Module1
 		cap((db*)((nint)_self + 20), (db*)((nint)InColor + 20));
 		cas((dc*)((nint)_self + 32), (dc*)((nint)InColor + 32));
 		caw((dd*)((nint)_self + 44), (dd*)((nint)InColor + 44));
-		cdg((bq*)((nint)_self + 56), (bq*)((nint)InColor + 56));
+		cdg((ObjectSet*)((nint)_self + 56), (ObjectSet*)((nint)InColor + 56));
 		*(int*)((nint)_self + 68) = *(int*)((nint)InColor + 68);
 		*(int*)((nint)_self + 72) = *(int*)((nint)InColor + 72);
 		return _self;
@@ -1105,7 +1105,7 @@ internal partial class Module1
 		{
 			// This uses the same create-once pattern and 12-byte layout as the about screen: frame
 			// root at offset 4 and content root at offset 8.
-			FImportColorsScreen* ptr2 = (FImportColorsScreen*)(@new(12u));
+			FImportColorsScreen* ptr2 = (FImportColorsScreen*)(NativeNew(12u));
 			bool flag2 = false;
 			FImportColorsScreen* value;
 			try

@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// The asset database's start settings: 14 ints whose defaults ConstructStartupConfig sets.
+/// </summary>
+[StructLayout(LayoutKind.Explicit, Size = 56)]
+internal struct FGameAssetDatabaseStartupConfig
+{
+	/// <summary>
+	/// A read-only database still reads its journal but refuses every shared change.
+	/// </summary>
+	[FieldOffset(0)] public int bIsReadOnly;
+}
+
+internal static class GADDefs
+{
+	/// <summary>
+	/// The names between the brackets of a system tag, indexed by ESystemTagType.
+	/// </summary>
+	internal static readonly string[] SystemTagTypeNames = Enum.GetNames(typeof(ESystemTagType));
+
+	/// <summary>
+	/// Separates the owner from the name in a private collection's value; user names cannot hold it.
+	/// </summary>
+	internal const char PrivateCollectionUserDelimiter = ':';
+
+	internal const int MaxTagLength = 64;
+}
+
+internal class ETagQueryOptions
+{
+	internal enum Type
+	{
+		eTAGQUERYOPTIONS_RegularTags,
+		eTAGQUERYOPTIONS_AllTags,
+		eTAGQUERYOPTIONS_CollectionsOnly,
+		eTAGQUERYOPTIONS_DateAddedOnly
+	}
+}
+
+internal class EGADCollection
+{
+	internal enum Type
+	{
+		SHARED_COLLECTION,
+		PRIVATE_COLLECTION,
+		LOCAL_COLLECTION
+	}
+}
+
+/// <summary>
+/// A 4-byte native root slot holding a GCHandle to a Dictionary&lt;string, int&gt;.
+/// </summary>
+internal struct hm { public int Handle; }
+
+/// <summary>
+/// The database's name-to-index map (freed by DestructIndexMap, which reads it as im).
+/// </summary>
+internal struct ij { public hm Map; }
+
+internal struct im { public hm Map; }
+
+/// <summary>
+/// Root slots of the database's indexes, each a Dictionary&lt;string, HashSet&lt;string&gt;&gt; (freed by
+/// DestructIndexA-D, which read them as io).
+/// </summary>
+internal struct id { public int Handle; }
+
+internal struct ie { public int Handle; }
+
+internal struct ig { public int Handle; }
+
+internal struct ih { public int Handle; }
+
+internal struct io { public int Handle; }

@@ -1,0 +1,227 @@
+// Stand-in for the host engine's side of the content browser: the containers the browser hands to
+// the engine (name sets, type maps, package maps), the engine's package filtering, and what the
+// host's world keeps for the browser (browsable types, factories, shared-thumbnail classes,
+// collection admins, floating and cloned browser windows, recent assets). Called members only.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+// A native slot's 4-byte GCHandle root to managed data (see Module1's root functions).
+internal unsafe static class NativeRoot
+{
+	public static T Target<T>(int Root) where T : class { return (T)GCHandle.FromIntPtr(new IntPtr(Root)).Target; }
+
+	public static void SetTarget(int Root, object Data)
+	{
+		GCHandle Handle = GCHandle.FromIntPtr(new IntPtr(Root));
+		Handle.Target = Data;
+	}
+
+	public static int Alloc(object Data) { return (int)GCHandle.ToIntPtr(GCHandle.Alloc(Data)).ToPointer(); }
+
+	// A zeroed native block of T whose first 4 bytes root Data.
+	public static T* New<T>(object Data) where T : unmanaged
+	{
+		T* Block = (T*)Module1.NativeNew((uint)sizeof(T));
+		*(int*)Block = Alloc(Data);
+		return Block;
+	}
+
+	// Frees the block's root, then the block.
+	public static void Delete(void* Block)
+	{
+		GCHandle.FromIntPtr(new IntPtr(*(int*)Block)).Free();
+		Module1.delete(Block);
+	}
+}
+
+// Asset full names in the order they were added, each once (case ignored).
+internal sealed class AssetNames : KeyedCollection<string, string>
+{
+	public AssetNames() : base(StringComparer.OrdinalIgnoreCase) { }
+
+	protected override string GetKeyForItem(string Name) { return Name; }
+
+	protected override void InsertItem(int Index, string Name)
+	{
+		if (!Contains(Name))
+		{
+			base.InsertItem(Index, Name);
+		}
+	}
+}
+
+// The names of the assets an asset query found in the asset database.
+[StructLayout(LayoutKind.Explicit, Size = 72)]
+internal unsafe struct AssetNameSet
+{
+	[FieldOffset(0)] public int Root;
+	public AssetNames Names { get { return NativeRoot.Target<AssetNames>(Root); } set { NativeRoot.SetTarget(Root, value); } }
+
+	public int Num() { return Names.Count; }
+
+	public static AssetNameSet* Construct(AssetNameSet* Set)
+	{
+		Set->Root = NativeRoot.Alloc(new AssetNames());
+		return Set;
+	}
+}
+
+// The names of the loaded assets an asset query found.
+[StructLayout(LayoutKind.Explicit, Size = 60)]
+internal unsafe struct LoadedAssetNameSet
+{
+	[FieldOffset(0)] public int Root;
+	public AssetNames Names { get { return NativeRoot.Target<AssetNames>(Root); } set { NativeRoot.SetTarget(Root, value); } }
+
+	public static LoadedAssetNameSet* Construct(LoadedAssetNameSet* Set)
+	{
+		Set->Root = NativeRoot.Alloc(new AssetNames());
+		return Set;
+	}
+}
+
+// Class -> the browsable types that show it.
+[StructLayout(LayoutKind.Explicit, Size = 4)]
+internal struct ClassToBrowsableTypeMap
+{
+	[FieldOffset(0)] public int Root;
+	public Dictionary<IntPtr, List<IntPtr>> Map { get { return NativeRoot.Target<Dictionary<IntPtr, List<IntPtr>>>(Root); } }
+}
+
+// Browsable type -> the classes it shows.
+[StructLayout(LayoutKind.Explicit, Size = 4)]
+internal struct BrowsableTypeToClassMap
+{
+	[FieldOffset(0)] public int Root;
+	public Dictionary<IntPtr, List<IntPtr>> Map { get { return NativeRoot.Target<Dictionary<IntPtr, List<IntPtr>>>(Root); } }
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 12)]
+internal unsafe struct BrowserTypeArray
+{
+	[FieldOffset(0)] public NativeArray Array;
+	public int Num() { return Array.ArrayNum; }
+	public UGenericBrowserType** ItemAt(int Index) { return (UGenericBrowserType**)Array.Item(Index, sizeof(IntPtr)); }
+	public void Add(UGenericBrowserType* Type) { *(UGenericBrowserType**)Array.AddZeroed(sizeof(IntPtr)) = Type; }
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 4)]
+internal struct PackageSet
+{
+	[FieldOffset(0)] public int Root;
+	public HashSet<IntPtr> Packages { get { return NativeRoot.Target<HashSet<IntPtr>>(Root); } }
+}
+
+// Package -> the full names of its assets.
+[StructLayout(LayoutKind.Explicit, Size = 4)]
+internal struct PackageAssetMap
+{
+	[FieldOffset(0)] public int Root;
+	public Dictionary<IntPtr, List<string>> Map { get { return NativeRoot.Target<Dictionary<IntPtr, List<string>>>(Root); } }
+}
+
+internal unsafe static partial class EngineWorld
+{
+	// A browsable type: its object (whose Description names it), the classes it shows and the border
+	// color (ARGB) of their assets.
+	internal class BrowserTypeInfo
+	{
+		public UGenericBrowserType* Type;
+		public List<IntPtr> Classes = new List<IntPtr>();
+		public uint BorderColor;
+	}
+
+	public static readonly List<BrowserTypeInfo> BrowserTypes = new List<BrowserTypeInfo>();
+
+	// Factory class (its default object a UFactory with a Description) -> the class it creates.
+	public static readonly Dictionary<IntPtr, IntPtr> Factories = new Dictionary<IntPtr, IntPtr>();
+
+	// Classes whose thumbnails all show one shared image.
+	public static readonly List<IntPtr> SharedThumbnailClasses = new List<IntPtr>();
+
+	// User names allowed to rename and destroy shared collections.
+	public static readonly HashSet<string> CollectionsAdmins = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+	public static readonly HashSet<int> FloatingDockIDs = new HashSet<int>();
+
+	// The content browsers the host opened for clones; the host ticks and tears them down.
+	public static readonly List<IntPtr> ContentBrowsers = new List<IntPtr>();
+
+	// The user's recently used assets (full names), newest first, as the editor saved them.
+	public static readonly List<string> RecentAssetFullNames = new List<string>();
+
+	public static string GetClassName(void* Object) { return Record(Record(Object).Class).Name; }
+
+	// The object whose path name is PathName (case ignored), or null.
+	public static UObject* FindObject(string PathName)
+	{
+		return (UObject*)Records.Where(Candidate => Candidate.Class != null && GetPathName(Candidate.Object).Equals(PathName, StringComparison.OrdinalIgnoreCase)).Select(Found => new IntPtr(Found.Object)).FirstOrDefault();
+	}
+
+	// The object of a full name "Class Package.Group.Name", loaded (with its missing outer packages)
+	// when it is not in memory.
+	public static UObject* LoadObject(string FullName)
+	{
+		int Space = FullName.IndexOf(' ');
+		string PathName = FullName.Substring(Space + 1);
+		UObject* Object = FindObject(PathName);
+		if (Object == null)
+		{
+			int Dot = PathName.LastIndexOf('.');
+			UObject* Outer = Dot < 0 ? null : LoadObject("Package " + PathName.Substring(0, Dot));
+			Object = NewObject(StaticClass(FullName.Substring(0, Space)), Outer, PathName.Substring(Dot + 1));
+		}
+		return Object;
+	}
+}
+
+internal partial class Module1
+{
+	// Sorts the packages of the engine's assets: a package holding an asset of one of the classes in
+	// ObjectTypes goes into OutFilteredPackageMap with those assets (and into OutPackageList), one
+	// holding another asset into OutGroupPackages.
+	internal unsafe static void NativeGetFilteredPackageList(ClassToBrowsableTypeMap* ObjectTypes, PackageAssetMap* OutFilteredPackageMap, PackageSet* OutGroupPackages, PackageArray* OutPackageList)
+	{
+		foreach (EngineWorld.ObjectRecord Asset in EngineWorld.Records)
+		{
+			if (Asset.Outer == null || EngineWorld.GetClassName(Asset.Object) == "Package" || EngineWorld.GetClassName(Asset.Outer) != "Package")
+			{
+				continue;
+			}
+			IntPtr Package = new IntPtr(Asset.Outer);
+			if (!ObjectTypes->Map.ContainsKey(new IntPtr(Asset.Class)))
+			{
+				OutGroupPackages->Packages.Add(Package);
+			}
+			else if (OutFilteredPackageMap->Map.ContainsKey(Package))
+			{
+				OutFilteredPackageMap->Map[Package].Add(EngineWorld.GetFullName(Asset.Object));
+			}
+			else
+			{
+				OutFilteredPackageMap->Map.Add(Package, new List<string> { EngineWorld.GetFullName(Asset.Object) });
+				OutPackageList->Add((UPackage*)Package);
+			}
+		}
+	}
+
+	// Opens a new browser window (on a free dock id) and starts a content browser in it.
+	internal unsafe static FContentBrowser* CloneBrowser(HWND__* ParentWindow)
+	{
+		WxContentBrowserHost* Host = (WxContentBrowserHost*)NativeNew((uint)sizeof(WxContentBrowserHost));
+		Host->Browser.DockID = EngineWorld.BrowserManager.VisibleDockIDs.DefaultIfEmpty(0).Max() + 1;
+		ShowBrowserWindow(EngineWorld.BrowserManager, Host->Browser.DockID, 1);
+		FContentBrowser* Browser = ContentBrowserCreate(Host, ParentWindow);
+		EngineWorld.ContentBrowsers.Add(new IntPtr(Browser));
+		return Browser;
+	}
+
+	// The host runs a browsable type's command on the selected objects; this stand-in logs it.
+	internal unsafe static void NativeInvokeCustomObjectCommand(int CommandId)
+	{
+		EngineWorld.Selection.ForEach(Selected => bbk(EName.Log, string.Format("Command {0} on {1}", CommandId, EngineWorld.GetFullName((UObject*)Selected))));
+	}
+}

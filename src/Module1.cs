@@ -163,7 +163,7 @@ internal partial class Module1
 	internal unsafe static int CompareClassNames(UClass* A, UClass* B)
 	{
 		// Class names are compared without regard to case, using the FString at offset 72 of the
-		// object that bqq returns.
+		// class's default object.
 		return appStricmp(bzp((FString*)((nint)(nuint)A->GetDefaultObject(0u) + 72)), bzp((FString*)((nint)(nuint)B->GetDefaultObject(0u) + 72)));
 	}
 

@@ -55,12 +55,12 @@ internal unsafe struct FGameAssetDatabase
 		FGameAssetDatabase* Db = (FGameAssetDatabase*)Module1.NativeNew((uint)sizeof(FGameAssetDatabase));
 		Db->DatabaseName.Set(DatabaseName);
 		Db->BranchName.Set(BranchName);
-		Db->Catalog.Map.Handle = Root(new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase));
-		Db->TagAssets.Handle = Root(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
-		Db->AssetTags.Handle = Root(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
-		Db->LocalTagAssets.Handle = Root(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
-		Db->LocalAssetTags.Handle = Root(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
-		Db->Journal = Root(null);
+		Db->Catalog.Map.Handle = NativeRoot.Alloc(new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase));
+		Db->TagAssets.Handle = NativeRoot.Alloc(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
+		Db->AssetTags.Handle = NativeRoot.Alloc(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
+		Db->LocalTagAssets.Handle = NativeRoot.Alloc(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
+		Db->LocalAssetTags.Handle = NativeRoot.Alloc(new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase));
+		Db->Journal = NativeRoot.Alloc(null);
 		Db->bIsReadOnly = Config->bIsReadOnly;
 		Db->bJournalUnavailable = DatabaseName.Length == 0 ? 1 : 0;
 		if (DatabaseName.Length > 0 && File.Exists(DatabaseName))
@@ -98,7 +98,7 @@ internal unsafe struct FGameAssetDatabase
 			return;
 		}
 		Instance = null;
-		(Target(Db->Journal) as IDisposable)?.Dispose();
+		NativeRoot.Target<IDisposable>(Db->Journal)?.Dispose();
 		Module1.cbm((io*)&Db->Journal);
 		Module1.DestructIndexMap(&Db->Catalog);
 		Module1.DestructIndexA(&Db->TagAssets);
@@ -224,14 +224,13 @@ internal unsafe struct FGameAssetDatabase
 		}
 		if (Module1.CanCommitChanges(Db))
 		{
-			GCHandle Writer = GCHandle.FromIntPtr(new IntPtr(Db->Journal));
 			try
 			{
-				if (Writer.Target == null)
+				if (NativeRoot.Target<StreamWriter>(Db->Journal) == null)
 				{
-					Writer.Target = new StreamWriter(Module1.GetDatabaseName(Db), true) { AutoFlush = true };
+					NativeRoot.SetTarget(Db->Journal, new StreamWriter(Module1.GetDatabaseName(Db), true) { AutoFlush = true });
 				}
-				((StreamWriter)Writer.Target).WriteLine(string.Join("\t", Type, Module1.appStringFromFString(&Db->BranchName), Tag, Asset));
+				NativeRoot.Target<StreamWriter>(Db->Journal).WriteLine(string.Join("\t", Type, Module1.appStringFromFString(&Db->BranchName), Tag, Asset));
 			}
 			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
 			{
@@ -313,7 +312,7 @@ internal unsafe struct FGameAssetDatabase
 	private static Dictionary<string, HashSet<string>> Index(FGameAssetDatabase* Db, bool bLocal, bool bByAsset)
 	{
 		int* Slot = bLocal ? (bByAsset ? &Db->LocalAssetTags.Handle : &Db->LocalTagAssets.Handle) : (bByAsset ? &Db->AssetTags.Handle : &Db->TagAssets.Handle);
-		return (Dictionary<string, HashSet<string>>)Target(*Slot);
+		return NativeRoot.Target<Dictionary<string, HashSet<string>>>(*Slot);
 	}
 
 	/// <summary>
@@ -370,16 +369,6 @@ internal unsafe struct FGameAssetDatabase
 				Relate(Db, bLocal, Tag, Asset, false);
 			}
 		}
-	}
-
-	private static int Root(object Target)
-	{
-		return (int)GCHandle.ToIntPtr(GCHandle.Alloc(Target)).ToPointer();
-	}
-
-	private static object Target(int Slot)
-	{
-		return GCHandle.FromIntPtr(new IntPtr(Slot)).Target;
 	}
 }
 

@@ -132,8 +132,8 @@ internal unsafe struct FGameAssetDatabase
 	}
 
 	/// <summary>
-	/// Fails when the tag is not a shared tag of the catalog or the database is read-only; assets that
-	/// already carry it are left as they are.
+	/// Fails when the tag is not a shared tag of the catalog (a non-collection system tag becomes one)
+	/// or the database is read-only; assets that already carry it are left as they are.
 	/// </summary>
 	internal static bool AddTagToAssetNames(FGameAssetDatabase* Db, ICollection<string> Assets, string Tag)
 	{
@@ -202,7 +202,7 @@ internal unsafe struct FGameAssetDatabase
 
 	private static bool EachAsset(FGameAssetDatabase* Db, EJournalEntryType Type, ICollection<string> Assets, string Tag)
 	{
-		if (IsReadOnly(Db) || !InCatalog(Db, Tag, SharedTag))
+		if (IsReadOnly(Db) || !IsSharedTag(Db, Tag))
 		{
 			return false;
 		}
@@ -259,9 +259,29 @@ internal unsafe struct FGameAssetDatabase
 			return bShared;
 		case EJournalEntryType.AddTag:
 		case EJournalEntryType.RemoveTag:
-			return bShared && Relate(Db, false, Tag, Asset, Type == EJournalEntryType.AddTag);
+			return IsSharedTag(Db, Tag) && Relate(Db, false, Tag, Asset, Type == EJournalEntryType.AddTag);
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Whether the tag is a shared tag of the catalog. A system tag that is not a collection's
+	/// ([Quarantined], [OutermostPackage], ...) joins the catalog as one on first use.
+	/// </summary>
+	private static bool IsSharedTag(FGameAssetDatabase* Db, string Tag)
+	{
+		switch (Module1.GetSystemTagType(Tag))
+		{
+		case ESystemTagType.Invalid:
+		case ESystemTagType.SharedCollection:
+		case ESystemTagType.PrivateCollection:
+		case ESystemTagType.LocalCollection:
+			break;
+		default:
+			Catalogue(Db, Tag, SharedTag);
+			break;
+		}
+		return InCatalog(Db, Tag, SharedTag);
 	}
 
 	private static void JournalUnavailable(FGameAssetDatabase* Db, Exception e)

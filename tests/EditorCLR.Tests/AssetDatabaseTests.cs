@@ -179,6 +179,24 @@ namespace EditorCLR.Tests
 		}
 
 		[Fact]
+		public void QuarantineTagNeedsNoCreateStepAndIsJournaled()
+		{
+			Module1.GIsUnitTesting = 0;
+			string Quarantined = Module1.MakeSystemTag(ESystemTagType.Quarantined, "");
+			FGameAssetDatabase* Db = Open();
+			Assert.Equal(1u, Module1.AddTagToAssetsNative(Db, Arr(A, B), Str(Quarantined)));
+			Assert.Equal(0u, Module1.AddAssetsToCollectionNative(Db, Str("Props"), EGADCollection.Type.SHARED_COLLECTION, Arr(A)));
+			FGameAssetDatabase.Destroy();
+
+			Db = Open();
+			Assert.Equal(new[] { Quarantined }, Catalog(Db));
+			Assert.Equal(new[] { Quarantined }, TagsOf(Db, A));
+			Assert.Equal(1u, Module1.RemoveTagFromAssetsNative(Db, Arr(A), Str(Quarantined)));
+			Assert.Empty(TagsOf(Db, A));
+			Assert.Equal(new[] { Quarantined }, TagsOf(Db, B));
+		}
+
+		[Fact]
 		public void NothingIsJournaledWhileUnitTesting()
 		{
 			Module1.GIsUnitTesting = 1;

@@ -32,6 +32,19 @@ internal partial class Module1
 		return Browser;
 	}
 
+	// The host calls these when the browser gains or yields the editor's selection.
+	internal unsafe static void ContentBrowserBecameSelectionAuthority(FContentBrowser* Browser)
+	{
+		Browser->bReloadsSelection = 1;
+		BrowserRootToControl(&Browser->Root)?.OnBecameSelectionAuthority();
+	}
+
+	internal unsafe static void ContentBrowserYieldSelectionAuthority(FContentBrowser* Browser)
+	{
+		Browser->bReloadsSelection = 0;
+		BrowserRootToControl(&Browser->Root)?.OnYieldSelectionAuthority();
+	}
+
 	internal unsafe static void ContentBrowserDestroy(FContentBrowser* Browser)
 	{
 		BrowserRootToControl(&Browser->Root)?.Dispose();

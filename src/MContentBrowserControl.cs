@@ -172,6 +172,93 @@ internal partial class MContentBrowserControl
 
 	protected void CanExecuteMenuCommand(object Sender, CanExecuteRoutedEventArgs EventArgs) { CanExecuteNewObjectCommand(Sender, EventArgs); }
 
+	// Binds the collection commands on the sources panel and the package commands on its package list.
+	protected void InitCommandBindings()
+	{
+		foreach (RoutedUICommand Command in new[] { CollectionCommands.Rename, CollectionCommands.CreateSharedCopy, CollectionCommands.CreatePrivateCopy, CollectionCommands.Destroy })
+		{
+			ContentBrowserCtrl.MySourcesPanel.CommandBindings.Add(new CommandBinding(Command, ExecuteCollectionCommand, CanExecuteCollectionCommand));
+		}
+		foreach (RoutedCommand Command in new[] { PackageCommands.FullyLoadPackage, PackageCommands.UnloadPackage, ApplicationCommands.Save, PackageCommands.SaveAsset, PackageCommands.CheckErrors })
+		{
+			ContentBrowserCtrl.MySourcesPanel.PackageList.CommandBindings.Add(new CommandBinding(Command, ExecutePackageCommand, CanExecutePackageCommand));
+		}
+	}
+
+	// Rename moves the one selected collection to the name the user gives; the duplicates copy it under
+	// its name to a shared or private collection; Destroy destroys each selected collection, asking first
+	// while that prompt is on. A copy onto the collection itself is skipped, as CopyCollection refuses it.
+	protected void ExecuteCollectionCommand(object Sender, ExecutedRoutedEventArgs EventArgs)
+	{
+		EventArgs.Handled = true;
+		List<KeyValuePair<string, EBrowserCollectionType>> Selected = new List<KeyValuePair<string, EBrowserCollectionType>>();
+		foreach (EBrowserCollectionType Type in Enum.GetValues(typeof(EBrowserCollectionType)))
+		{
+			ContentBrowserCtrl.MySourcesPanel.GetSelectedCollectionNames(Type).ForEach(Name => Selected.Add(new KeyValuePair<string, EBrowserCollectionType>(Name, Type)));
+		}
+		if (EventArgs.Command == CollectionCommands.Destroy)
+		{
+			if (!ShouldShowConfirmationPrompt(ConfirmationPromptType.DestroyCollection) || MessageBox.Show(Utils.Localize("ContentBrowser_Confirm_DestroyCollection"), "", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+			{
+				Selected.ForEach(Collection => DestroyCollection(Collection.Key, Collection.Value));
+			}
+			return;
+		}
+		string Name = Selected[0].Key;
+		EBrowserCollectionType NewType = EventArgs.Command == CollectionCommands.Rename ? Selected[0].Value
+			: EventArgs.Command == CollectionCommands.CreateSharedCopy ? EBrowserCollectionType.CollectionType_SharedCollection : EBrowserCollectionType.CollectionType_PrivateCollection;
+		string NewName = EventArgs.Command == CollectionCommands.Rename ? NamePrompt.Show(Utils.Localize("ContentBrowser_RenameCollection"), Name) : Name;
+		if (!string.IsNullOrEmpty(NewName) && (NewType != Selected[0].Value || !NewName.Equals(Name, StringComparison.OrdinalIgnoreCase)))
+		{
+			CopyCollection(Name, Selected[0].Value, NewName, NewType, EventArgs.Command == CollectionCommands.Rename);
+		}
+	}
+
+	private unsafe delegate void SelectedPackagesHandler(PackageArray* Packages, NameArray* PackageNames);
+
+	// Hands the selected packages (null when not in memory) and their names to Handler.
+	private unsafe void WithSelectedPackages(SelectedPackagesHandler Handler)
+	{
+		List<ObjectContainerNode> Nodes = ContentBrowserCtrl.MySourcesPanel.PackageList.SelectedItems.Cast<ObjectContainerNode>().ToList();
+		NameArray Names = new NameArray();
+		bbf(Nodes.Select(Node => Node.PathName).ToList(), &Names.Names);
+		using (PackageArrayPointer Packages = new PackageArrayPointer())
+		{
+			Packages.Reset((PackageArray*)NativeNew((uint)sizeof(PackageArray)));
+			Nodes.ForEach(Node => Packages.Get()->Add((UPackage*)EngineWorld.FindObject(Node.PathName)));
+			Handler(Packages.Get(), &Names);
+		}
+		byi(&Names.Names);
+	}
+
+	protected unsafe void CanExecutePackageCommand(object Sender, CanExecuteRoutedEventArgs EvtArgs) { WithSelectedPackages((Packages, Names) => OnCanExecutePackageCommand(Sender, EvtArgs, Packages, Names)); }
+
+	// The host fully loads, unloads, saves or checks the selected packages; their nodes show it next tick.
+	protected unsafe void ExecutePackageCommand(object Sender, ExecutedRoutedEventArgs EvtArgs)
+	{
+		EvtArgs.Handled = true;
+		WithSelectedPackages((Packages, Names) =>
+		{
+			if (EvtArgs.Command == PackageCommands.FullyLoadPackage)
+			{
+				NativeFullyLoadPackages(Packages, Names);
+			}
+			else if (EvtArgs.Command == PackageCommands.UnloadPackage)
+			{
+				NativeUnloadPackages(Packages);
+			}
+			else if (EvtArgs.Command == PackageCommands.CheckErrors)
+			{
+				NativeCheckPackagesForErrors(Packages);
+			}
+			else
+			{
+				NativeSavePackages(Packages);
+			}
+		});
+		RequestPackageListUpdate(true, 0);
+	}
+
 	// Refresh repopulates the assets; every other command loads the selected assets and makes them the
 	// editor's selection, and all but Select are then run by the host on that selection.
 	public void ExecuteCustomObjectCommand(int CommandID)

@@ -354,6 +354,7 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 		InteropWindow.RootVisual = ContentBrowserCtrl;
 
 		InitRecentObjectsList();
+		InitCommandBindings();
 
 		InteropWindow.AddHook(MessageHookFunction);
 

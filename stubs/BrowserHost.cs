@@ -1,7 +1,8 @@
 // Stand-in for the host engine's side of the content browser: the containers the browser hands to
-// the engine (name sets, type maps, package maps), the engine's package filtering, and what the
-// host's world keeps for the browser (browsable types, factories, shared-thumbnail classes,
-// collection admins, floating and cloned browser windows, recent assets). Called members only.
+// the engine (name sets, type maps, package maps), the engine's package filtering and package
+// commands (load, unload, save, check for errors), and what the host's world keeps for the browser
+// (browsable types, factories, shared-thumbnail classes, collection admins, floating and cloned
+// browser windows, recent assets). Called members only.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -188,6 +189,44 @@ internal partial class Module1
 		FContentBrowser* Browser = ContentBrowserCreate(Host, ParentWindow);
 		EngineWorld.ContentBrowsers.Add(new IntPtr(Browser));
 		return Browser;
+	}
+
+	// The host fully loads the packages, loading by name those not in memory (null entries).
+	internal unsafe static void NativeFullyLoadPackages(PackageArray* Packages, NameArray* PackageNames)
+	{
+		for (int PackageIndex = 0; PackageIndex < Packages->Num(); PackageIndex++)
+		{
+			UPackage* Package = *Packages->ItemAt(PackageIndex);
+			UObject* Loaded = Package != null ? (UObject*)Package : EngineWorld.LoadObject("Package " + appStringFromFString(PackageNames->GetNameString(PackageIndex)));
+			EngineWorld.Record(Loaded).bFullyLoaded = true;
+		}
+	}
+
+	internal unsafe static void NativeUnloadPackages(PackageArray* Packages)
+	{
+		EachPackage(Packages, Record => Record.bFullyLoaded = false);
+	}
+
+	// Saving and checking for errors are the host's; this stand-in logs them.
+	internal unsafe static void NativeSavePackages(PackageArray* Packages)
+	{
+		EachPackage(Packages, Record => bbk(EName.Log, "Saved package " + Record.Name));
+	}
+
+	internal unsafe static void NativeCheckPackagesForErrors(PackageArray* Packages)
+	{
+		EachPackage(Packages, Record => bbk(EName.Log, "Checked package " + Record.Name + " for errors"));
+	}
+
+	private unsafe static void EachPackage(PackageArray* Packages, Action<EngineWorld.ObjectRecord> Action)
+	{
+		for (int PackageIndex = 0; PackageIndex < Packages->Num(); PackageIndex++)
+		{
+			if (*Packages->ItemAt(PackageIndex) != null)
+			{
+				Action(EngineWorld.Record(*Packages->ItemAt(PackageIndex)));
+			}
+		}
 	}
 
 	// The host runs a browsable type's command on the selected objects; this stand-in logs it.

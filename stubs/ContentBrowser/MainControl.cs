@@ -1,5 +1,6 @@
 // Stand-in for the content browser front end's controls (a separate WPF library): the main control
-// with its asset view, filter panel and sources panel, made of plain WPF controls. Called members only.
+// with its asset view, filter panel and sources panel, and a name prompt, made of plain WPF controls.
+// Called members only.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -208,6 +209,19 @@ namespace ContentBrowser
 		}
 
 		public void SetSelectionAppearsAuthoritative(bool bAuthoritative) { Background = bAuthoritative ? SystemColors.HighlightBrush : SystemColors.InactiveSelectionHighlightBrush; }
+	}
+
+	// Asks the user for a name in a small window; null when cancelled.
+	public static class NamePrompt
+	{
+		public static string Show(string Title, string DefaultName)
+		{
+			TextBox NameBox = new TextBox { Text = DefaultName };
+			Button Ok = new Button { Content = "OK", IsDefault = true };
+			Window Prompt = new Window { Title = Title, SizeToContent = SizeToContent.WidthAndHeight, Content = MainControl.Stack(new StackPanel(), NameBox, Ok, new Button { Content = "Cancel", IsCancel = true }) };
+			Ok.Click += (Sender, Args) => Prompt.DialogResult = true;
+			return Prompt.ShowDialog() == true ? NameBox.Text : null;
+		}
 	}
 
 	public class FilterPanel : StackPanel

@@ -740,15 +740,11 @@ internal partial class MContentBrowserControl : IContentBrowserBackendInterface,
 	{
 		// Get the list of containing classes
 		List<string> AssetTypes = null;
-		// AssetTypes refers to the list stored in the map, so for an archetype the Add call
-		// appends "Archetypes" to the shared list every time it is checked.
 		ClassNameToBrowsableTypeNameMap.TryGetValue( AssetType, out AssetTypes );
 		if( IsArchetype )
 		{
-			if( AssetTypes == null )
-			{
-				AssetTypes = new List<string>();
-			}
+			// A copy, so that "Archetypes" is not added to the list stored in the map
+			AssetTypes = AssetTypes == null ? new List<string>() : new List<string>( AssetTypes );
 			AssetTypes.Add("Archetypes");
 		}
 

@@ -58,8 +58,10 @@ namespace BugReporting
             {
                 // Visual styles must be enabled before the first window is created to take effect.
                 Application.EnableVisualStyles();
-                Application.SetCompatibleTextRenderingDefault(false);
-                TTPWebProxy.BugReportDialog bugReportDialog = new TTPWebProxy.BugReportDialog();
+                // The text rendering default can only be set before the first window is created; a
+                // later call throws and the default already set stands.
+                try { Application.SetCompatibleTextRenderingDefault(false); } catch (InvalidOperationException) { }
+                using TTPWebProxy.BugReportDialog bugReportDialog = new TTPWebProxy.BugReportDialog();
                 bugReportDialog.Summary = summary;
                 bugReportDialog.Description = description;
                 bugReportDialog.Severity = severity;

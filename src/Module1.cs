@@ -1091,7 +1091,7 @@ internal partial class Module1
 		for (uint num = 0u; num < MColorPickerPanel.GetNumColorPickerPanels(); num++)
 		{
 			MColorPickerPanel staticColorPicker = MColorPickerPanel.GetStaticColorPicker(num);
-			MWPFFrame parentFrame = staticColorPicker.GetParentFrame();
+			MWPFFrame parentFrame = staticColorPicker?.GetParentFrame();
 			if (staticColorPicker != null && parentFrame != null && IsWindowVisible(parentFrame.GetWindowHandle()) != 0)
 			{
 				staticColorPicker.Tick();

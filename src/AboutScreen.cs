@@ -7,12 +7,12 @@ using System.Windows.Controls;
 [StructLayout(LayoutKind.Explicit, Size = 12)]
 internal struct FAboutScreen
 {
-	[FieldOffset(4)] public gs Frame;
-	[FieldOffset(8)] public gt Panel;
+	[FieldOffset(4)] public FrameRoot Frame;
+	[FieldOffset(8)] public AboutPanelRoot Panel;
 }
 
 // A 4-byte native root slot holding a GCHandle to the about panel.
-internal struct gt { public int Handle; }
+internal struct AboutPanelRoot { public int Handle; }
 
 // Shows this module's name and version, read from its assembly, and a button that closes the frame.
 internal class MAboutScreenPanel : StackPanel
@@ -31,9 +31,9 @@ internal class MAboutScreenPanel : StackPanel
 
 internal partial class Module1
 {
-	internal unsafe static FAboutScreen* aae;
+	internal unsafe static FAboutScreen* GAboutScreen;
 
-	internal unsafe static FAboutScreen* atp(FAboutScreen* _self)
+	internal unsafe static FAboutScreen* ConstructAboutScreen(FAboutScreen* _self)
 	{
 		FrameRootConstruct(&_self->Frame);
 		AboutPanelRootConstruct(&_self->Panel);

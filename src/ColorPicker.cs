@@ -10,10 +10,10 @@ using System.Windows.Media;
 [StructLayout(LayoutKind.Explicit, Size = 76)]
 internal struct FPickColorStruct
 {
-	[FieldOffset(8)] public da Colors;
-	[FieldOffset(20)] public db LinearColors;
-	[FieldOffset(32)] public dc Vectors;
-	[FieldOffset(44)] public dd Vector4s;
+	[FieldOffset(8)] public ColorPointerArray Colors;
+	[FieldOffset(20)] public LinearColorPointerArray LinearColors;
+	[FieldOffset(32)] public VectorPointerArray Vectors;
+	[FieldOffset(44)] public Vector4PointerArray Vector4s;
 	[FieldOffset(56)] public ObjectSet Objects;
 }
 

@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 // The content browser's 4-byte root slot: a GCHandle to its MContentBrowserControl.
 [StructLayout(LayoutKind.Explicit, Size = 4)]
-internal struct gu
+internal struct BrowserRoot
 {
 	[FieldOffset(0)] public int Handle;
 }
@@ -13,7 +13,7 @@ internal struct gu
 [StructLayout(LayoutKind.Explicit, Size = 20)]
 internal struct FContentBrowser
 {
-	[FieldOffset(12)] public gu Root;
+	[FieldOffset(12)] public BrowserRoot Root;
 
 	// Set while the browser holds the editor's selection: only then do the editor's events reload
 	// the selected assets and resync the selection.

@@ -15,16 +15,16 @@ internal unsafe struct FGameAssetDatabase
 	/// <summary>
 	/// Tag -> where its assets are kept: SharedTag or LocalTag.
 	/// </summary>
-	[FieldOffset(0)] public ij Catalog;
+	[FieldOffset(0)] public NameToIndexMap Catalog;
 	/// <summary>
 	/// Also the journal's path.
 	/// </summary>
 	[FieldOffset(4)] public FString DatabaseName;
 	[FieldOffset(16)] public FString BranchName;
-	[FieldOffset(28)] public id TagAssets;
-	[FieldOffset(32)] public ie AssetTags;
-	[FieldOffset(36)] public ig LocalTagAssets;
-	[FieldOffset(40)] public ih LocalAssetTags;
+	[FieldOffset(28)] public TagAssetsIndex TagAssets;
+	[FieldOffset(32)] public AssetTagsIndex AssetTags;
+	[FieldOffset(36)] public LocalTagAssetsIndex LocalTagAssets;
+	[FieldOffset(40)] public LocalAssetTagsIndex LocalAssetTags;
 	/// <summary>
 	/// Root slot of the journal's writer, opened on the first committed change.
 	/// </summary>
@@ -99,14 +99,14 @@ internal unsafe struct FGameAssetDatabase
 		}
 		Instance = null;
 		NativeRoot.Target<IDisposable>(Db->Journal)?.Dispose();
-		Module1.cbm((io*)&Db->Journal);
+		Module1.DestructIndexBase((IndexBase*)&Db->Journal);
 		Module1.DestructIndexMap(&Db->Catalog);
 		Module1.DestructIndexA(&Db->TagAssets);
 		Module1.DestructIndexB(&Db->AssetTags);
 		Module1.DestructIndexC(&Db->LocalTagAssets);
 		Module1.DestructIndexD(&Db->LocalAssetTags);
-		Module1.blc(&Db->DatabaseName);
-		Module1.blc(&Db->BranchName);
+		Module1.DestructString(&Db->DatabaseName);
+		Module1.DestructString(&Db->BranchName);
 		Module1.delete(Db);
 	}
 
@@ -287,7 +287,7 @@ internal unsafe struct FGameAssetDatabase
 	private static void JournalUnavailable(FGameAssetDatabase* Db, Exception e)
 	{
 		Db->bJournalUnavailable = 1;
-		Module1.bbk(EName.Warning, "Asset database journal unavailable: " + e.Message);
+		Module1.WriteLog(EName.Warning, "Asset database journal unavailable: " + e.Message);
 	}
 
 	private static bool Matches(string Tag, ETagQueryOptions.Type Options)
@@ -397,7 +397,7 @@ internal partial class Module1
 	/// <summary>
 	/// The assets that carry the tag; the list is never null.
 	/// </summary>
-	internal unsafe static void awz(FGameAssetDatabase* _self, string InTag, out List<string> OutAssetFullNames)
+	internal unsafe static void GetAssetsWithTag(FGameAssetDatabase* _self, string InTag, out List<string> OutAssetFullNames)
 	{
 		OutAssetFullNames = FGameAssetDatabase.Find(_self, false, InTag);
 	}
@@ -406,7 +406,7 @@ internal partial class Module1
 	/// Drops a local tag from every asset, and from the catalog when it is a local entry there (a
 	/// local collection destroyed).
 	/// </summary>
-	internal unsafe static void axe(FGameAssetDatabase* _self, string InTag)
+	internal unsafe static void DestroyLocalTag(FGameAssetDatabase* _self, string InTag)
 	{
 		if (FGameAssetDatabase.InCatalog(_self, InTag, FGameAssetDatabase.LocalTag))
 		{
@@ -418,20 +418,20 @@ internal partial class Module1
 	/// <summary>
 	/// A private collection's value: its owner, the delimiter, its name.
 	/// </summary>
-	internal static string axo(string InCollectionName)
+	internal static string MakePrivateCollectionValue(string InCollectionName)
 	{
 		return Environment.UserName + GADDefs.PrivateCollectionUserDelimiter + InCollectionName;
 	}
 
 	internal static bool IsPrivateCollectionOwnedByUser(string Tag)
 	{
-		return GetSystemTagType(Tag) == ESystemTagType.PrivateCollection && Tag.Substring(Tag.IndexOf(']') + 1).StartsWith(axo(""), StringComparison.OrdinalIgnoreCase);
+		return GetSystemTagType(Tag) == ESystemTagType.PrivateCollection && Tag.Substring(Tag.IndexOf(']') + 1).StartsWith(MakePrivateCollectionValue(""), StringComparison.OrdinalIgnoreCase);
 	}
 
 	/// <summary>
 	/// Frees a name-to-index map's root slot.
 	/// </summary>
-	internal unsafe static void cbb(im* _self)
+	internal unsafe static void DestructNameToIndexMapBase(NameToIndexMapBase* _self)
 	{
 		FreeRoot(&_self->Map.Handle);
 	}
@@ -439,7 +439,7 @@ internal partial class Module1
 	/// <summary>
 	/// Frees an index's root slot.
 	/// </summary>
-	internal unsafe static void cbm(io* _self)
+	internal unsafe static void DestructIndexBase(IndexBase* _self)
 	{
 		FreeRoot(&_self->Handle);
 	}

@@ -52,25 +52,26 @@ internal class EGADCollection
 /// <summary>
 /// A 4-byte native root slot holding a GCHandle to a Dictionary&lt;string, int&gt;.
 /// </summary>
-internal struct hm { public int Handle; }
+internal struct DictionaryRoot { public int Handle; }
 
 /// <summary>
-/// The database's name-to-index map (freed by DestructIndexMap, which reads it as im).
+/// The database's name-to-index map (freed by DestructIndexMap, which reads it as
+/// NameToIndexMapBase).
 /// </summary>
-internal struct ij { public hm Map; }
+internal struct NameToIndexMap { public DictionaryRoot Map; }
 
-internal struct im { public hm Map; }
+internal struct NameToIndexMapBase { public DictionaryRoot Map; }
 
 /// <summary>
 /// Root slots of the database's indexes, each a Dictionary&lt;string, HashSet&lt;string&gt;&gt; (freed by
-/// DestructIndexA-D, which read them as io).
+/// DestructIndexA-D, which read them as IndexBase).
 /// </summary>
-internal struct id { public int Handle; }
+internal struct TagAssetsIndex { public int Handle; }
 
-internal struct ie { public int Handle; }
+internal struct AssetTagsIndex { public int Handle; }
 
-internal struct ig { public int Handle; }
+internal struct LocalTagAssetsIndex { public int Handle; }
 
-internal struct ih { public int Handle; }
+internal struct LocalAssetTagsIndex { public int Handle; }
 
-internal struct io { public int Handle; }
+internal struct IndexBase { public int Handle; }

@@ -10,12 +10,12 @@ using Microsoft.Win32;
 [StructLayout(LayoutKind.Explicit, Size = 12)]
 internal struct FImportColorsScreen
 {
-	[FieldOffset(4)] public gs Frame;
-	[FieldOffset(8)] public iu Panel;
+	[FieldOffset(4)] public FrameRoot Frame;
+	[FieldOffset(8)] public ImportPanelRoot Panel;
 }
 
 // A 4-byte native root slot holding a GCHandle to the import-colors panel.
-internal struct iu { public int Handle; }
+internal struct ImportPanelRoot { public int Handle; }
 
 // Imports a text file of colours into the saved colours that every colour picker offers.
 internal class MImportColorsPanel : StackPanel
@@ -69,9 +69,9 @@ internal class MImportColorsPanel : StackPanel
 
 internal partial class Module1
 {
-	internal unsafe static FImportColorsScreen* aef;
+	internal unsafe static FImportColorsScreen* GImportColorsScreen;
 
-	internal unsafe static FImportColorsScreen* azd(FImportColorsScreen* _self)
+	internal unsafe static FImportColorsScreen* ConstructImportColorsScreen(FImportColorsScreen* _self)
 	{
 		FrameRootConstruct(&_self->Frame);
 		ImportPanelRootConstruct(&_self->Panel);
@@ -86,27 +86,27 @@ internal partial class Module1
 		FrameRootDestruct(&_self->Frame);
 	}
 
-	internal unsafe static iu* ImportPanelRootConstruct(iu* _self)
+	internal unsafe static ImportPanelRoot* ImportPanelRootConstruct(ImportPanelRoot* _self)
 	{
 		IntPtr pointer = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		*(int*)_self = (int)pointer.ToPointer();
 		return _self;
 	}
 
-	internal unsafe static void ImportPanelRootDestruct(iu* _self)
+	internal unsafe static void ImportPanelRootDestruct(ImportPanelRoot* _self)
 	{
 		GCHandle.FromIntPtr(new IntPtr(*(int*)_self)).Free();
 		*(int*)_self = 0;
 	}
 
-	internal unsafe static iu* ImportPanelRootAssign(iu* _self, MImportColorsPanel ImportColorsPanel)
+	internal unsafe static ImportPanelRoot* ImportPanelRootAssign(ImportPanelRoot* _self, MImportColorsPanel ImportColorsPanel)
 	{
 		GCHandle gCHandle = GCHandle.FromIntPtr(new IntPtr(*(int*)_self));
 		gCHandle.Target = ImportColorsPanel;
 		return _self;
 	}
 
-	internal unsafe static MImportColorsPanel baa(iu* _self)
+	internal unsafe static MImportColorsPanel ImportPanelRootToPanel(ImportPanelRoot* _self)
 	{
 		return (MImportColorsPanel)GCHandle.FromIntPtr(new IntPtr(*(int*)_self)).Target;
 	}

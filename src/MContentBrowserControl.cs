@@ -221,14 +221,14 @@ internal partial class MContentBrowserControl
 	{
 		List<ObjectContainerNode> Nodes = ContentBrowserCtrl.MySourcesPanel.PackageList.SelectedItems.Cast<ObjectContainerNode>().ToList();
 		NameArray Names = new NameArray();
-		bbf(Nodes.Select(Node => Node.PathName).ToList(), &Names.Names);
+		ListToStringArray(Nodes.Select(Node => Node.PathName).ToList(), &Names.Names);
 		using (PackageArrayPointer Packages = new PackageArrayPointer())
 		{
 			Packages.Reset((PackageArray*)NativeNew((uint)sizeof(PackageArray)));
 			Nodes.ForEach(Node => Packages.Get()->Add((UPackage*)EngineWorld.FindObject(Node.PathName)));
 			Handler(Packages.Get(), &Names);
 		}
-		byi(&Names.Names);
+		DestructStringArray(&Names.Names);
 	}
 
 	protected unsafe void CanExecutePackageCommand(object Sender, CanExecuteRoutedEventArgs EvtArgs) { WithSelectedPackages((Packages, Names) => OnCanExecutePackageCommand(Sender, EvtArgs, Packages, Names)); }
@@ -465,7 +465,7 @@ internal partial class MContentBrowserControl
 		foreach (string Value in Values)
 		{
 			List<string> Tagged;
-			awz(GADPtr, MakeSystemTag(Type, Value), out Tagged);
+			GetAssetsWithTag(GADPtr, MakeSystemTag(Type, Value), out Tagged);
 			Assets.AddRange(Tagged);
 		}
 		return Assets;

@@ -2,80 +2,80 @@ internal partial class Module1
 {
 	internal static void InitVectorZero()
 	{
-		na = MakeVectorRegister(0f, 0f, 0f, 0f);
+		VectorZero = MakeVectorRegister(0f, 0f, 0f, 0f);
 	}
 
 	internal static void InitVectorOne()
 	{
-		pg = MakeVectorRegister(1f, 1f, 1f, 1f);
+		VectorOne = MakeVectorRegister(1f, 1f, 1f, 1f);
 	}
 
 	internal static void InitVectorUnitW()
 	{
-		qm = MakeVectorRegister(0f, 0f, 0f, 1f);
+		VectorUnitW = MakeVectorRegister(0f, 0f, 0f, 1f);
 	}
 
 	internal static void InitVectorSmallNumber()
 	{
-		rp = MakeVectorRegister(1E-08f, 1E-08f, 1E-08f, 1E-08f);
+		VectorSmallNumber = MakeVectorRegister(1E-08f, 1E-08f, 1E-08f, 1E-08f);
 	}
 
 	internal static void InitVectorHundredth()
 	{
-		rr = MakeVectorRegister(0.01f, 0.01f, 0.01f, 0.01f);
+		VectorHundredth = MakeVectorRegister(0.01f, 0.01f, 0.01f, 0.01f);
 	}
 
 	internal static void InitVectorNegateW()
 	{
-		pa = MakeVectorRegister(1f, 1f, 1f, -1f);
+		VectorNegateW = MakeVectorRegister(1f, 1f, 1f, -1f);
 	}
 
 	internal static void InitVectorHalf()
 	{
-		rq = MakeVectorRegister(0.5f, 0.5f, 0.5f, 0.5f);
+		VectorHalf = MakeVectorRegister(0.5f, 0.5f, 0.5f, 0.5f);
 	}
 
 	internal static void InitVectorNegateXYZ()
 	{
-		pu = MakeVectorRegister(-1f, -1f, -1f, 1f);
+		VectorNegateXYZ = MakeVectorRegister(-1f, -1f, -1f, 1f);
 	}
 
 	internal static void InitVectorNegateYW()
 	{
-		rt = MakeVectorRegister(1f, -1f, 1f, -1f);
+		VectorNegateYW = MakeVectorRegister(1f, -1f, 1f, -1f);
 	}
 
 	internal static void InitVectorNegateZW()
 	{
-		px = MakeVectorRegister(1f, 1f, -1f, -1f);
+		VectorNegateZW = MakeVectorRegister(1f, 1f, -1f, -1f);
 	}
 
 	internal static void InitVectorNegateXW()
 	{
-		rf = MakeVectorRegister(-1f, 1f, 1f, -1f);
+		VectorNegateXW = MakeVectorRegister(-1f, 1f, 1f, -1f);
 	}
 
 	internal static void InitVectorDelta()
 	{
-		rs = MakeVectorRegister(1E-05f, 1E-05f, 1E-05f, 1E-05f);
+		VectorDelta = MakeVectorRegister(1E-05f, 1E-05f, 1E-05f, 1E-05f);
 	}
 
 	internal static void InitVectorOnes()
 	{
-		qx = MakeVectorRegister(1f, 1f, 1f, 1f);
+		VectorOnes = MakeVectorRegister(1f, 1f, 1f, 1f);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal unsafe static FFilename* CopyFilename(FFilename* _result, FFilename* Filename)
 	{
 		// FFilename is copied through its FString layout, so it must begin with an FString.
-		blb((FString*)_result, (FString*)Filename);
+		CopyString((FString*)_result, (FString*)Filename);
 		return _result;
 	}
 
 	internal unsafe static void ShowAboutScreen()
 	{
-		if (aae == null)
+		if (GAboutScreen == null)
 		{
 			// The 12-byte block is laid out with the frame root at offset 4 and the panel root at
 			// offset 8, and the offsets below depend on that.
@@ -88,7 +88,7 @@ internal partial class Module1
 			{
 				if (ptr2 != null)
 				{
-					value = atp(ptr2);
+					value = ConstructAboutScreen(ptr2);
 					flag2 = true;
 				}
 				else
@@ -105,10 +105,10 @@ internal partial class Module1
 				}
 			}
 			// The screen is created once and cached. Later calls only show it again.
-			aae = value;
+			GAboutScreen = value;
 		}
-		FAboutScreen* ptr3 = aae;
-		FrameRootArrow((gs*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(AboutPanelRootToPanel((gt*)((nint)(nuint)ptr3 + 8)));
+		FAboutScreen* ptr3 = GAboutScreen;
+		FrameRootArrow((FrameRoot*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(AboutPanelRootToPanel((AboutPanelRoot*)((nint)(nuint)ptr3 + 8)));
 	}
 
 	internal unsafe static void AboutScreenOnEvent(FAboutScreen* _self, ECallbackEventType Event)
@@ -119,12 +119,12 @@ internal partial class Module1
 		{
 			if (Event == ECallbackEventType.Lost_Focus)
 			{
-				EnableWindow(FrameRootArrow((gs*)((nint)_self + 4)).GetWindowHandle(), 1);
+				EnableWindow(FrameRootArrow((FrameRoot*)((nint)_self + 4)).GetWindowHandle(), 1);
 			}
 		}
 		else
 		{
-			EnableWindow(FrameRootArrow((gs*)((nint)_self + 4)).GetWindowHandle(), 0);
+			EnableWindow(FrameRootArrow((FrameRoot*)((nint)_self + 4)).GetWindowHandle(), 0);
 		}
 	}
 
@@ -150,9 +150,9 @@ internal partial class Module1
 	/// Bit 0 of the flag selects a deleting destruction. Without it the object is only destructed
 	/// and its memory is kept.
 	/// </summary>
-	internal unsafe static void* StringArrayDeletingDestructor(bp* _self, uint P_0_DeletingFlag)
+	internal unsafe static void* StringArrayDeletingDestructor(StringArray* _self, uint P_0_DeletingFlag)
 	{
-		byi(_self);
+		DestructStringArray(_self);
 		if ((P_0_DeletingFlag & 1) != 0)
 		{
 			delete(_self);
@@ -164,12 +164,12 @@ internal partial class Module1
 	{
 		// Class names are compared without regard to case, using the FString at offset 72 of the
 		// class's default object.
-		return appStricmp(bzp((FString*)((nint)(nuint)A->GetDefaultObject(0u) + 72)), bzp((FString*)((nint)(nuint)B->GetDefaultObject(0u) + 72)));
+		return appStricmp(StringChars((FString*)((nint)(nuint)A->GetDefaultObject(0u) + 72)), StringChars((FString*)((nint)(nuint)B->GetDefaultObject(0u) + 72)));
 	}
 
 	internal unsafe static void DestructSupportedCommandType(FObjectSupportedCommandType* _self)
 	{
-		blc((FString*)((nint)_self + 8));
+		DestructString((FString*)((nint)_self + 8));
 	}
 
 	/// <summary>
@@ -177,7 +177,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int ContentBrowserGenerateSelectedAssetString(FContentBrowser* _self, FString* out_ResultString)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		int result = 0;
 		if (mContentBrowserControl != null && out_ResultString != null)
 		{
@@ -188,13 +188,13 @@ internal partial class Module1
 
 	internal unsafe static uint ContentBrowserAllowPackageSave(FContentBrowser* _self, UPackage* PackageToSave)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		return 1u;
 	}
 
 	internal unsafe static void DestructSelectedAssetInfo(FSelectedAssetInfo* _self)
 	{
-		blc((FString*)((nint)_self + 4));
+		DestructString((FString*)((nint)_self + 4));
 	}
 
 	internal unsafe static uint AssetPathPassesPrimaryCheck(FString* AssetPathName)
@@ -218,32 +218,32 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserResize(FContentBrowser* _self, HWND__* hWndParent, int x, int y, int Width, int Height)
 	{
-		BrowserRootArrow((gu*)((nint)_self + 12)).Resize(hWndParent, x, y, Width, Height);
+		BrowserRootArrow((BrowserRoot*)((nint)_self + 12)).Resize(hWndParent, x, y, Width, Height);
 	}
 
 	internal unsafe static void ContentBrowserSetFocus(FContentBrowser* _self)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
 			mContentBrowserControl.SetFocus();
 		}
-		avd(_self);
+		NotifyBrowserFocused(_self);
 	}
 
 	internal unsafe static ClassArray* ContentBrowserGetSharedThumbnailClasses(FContentBrowser* _self)
 	{
-		return BrowserRootToControl((gu*)((nint)_self + 12)).GetSharedThumbnailClasses();
+		return BrowserRootToControl((BrowserRoot*)((nint)_self + 12)).GetSharedThumbnailClasses();
 	}
 
 	internal unsafe static ClassToBrowsableTypeMap* ContentBrowserGetBrowsableObjectTypeMap(FContentBrowser* _self)
 	{
-		return BrowserRootToControl((gu*)((nint)_self + 12)).GetBrowsableObjectTypeMap();
+		return BrowserRootToControl((BrowserRoot*)((nint)_self + 12)).GetBrowsableObjectTypeMap();
 	}
 
 	internal unsafe static void ContentBrowserTick(FContentBrowser* _self, float DeltaTime)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 8));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 8));
 		if (mContentBrowserControl != null)
 		{
 			mContentBrowserControl.Tick();
@@ -252,7 +252,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSyncToObjects(FContentBrowser* _self, ObjectSet* InObjects)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
 			mContentBrowserControl.SyncToObjects(InObjects);
@@ -261,7 +261,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSyncToPackages(FContentBrowser* _self, PackageArray* InPackages)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
 			mContentBrowserControl.SyncToPackages(InPackages);
@@ -270,7 +270,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserCreateCollection(FContentBrowser* _self, FString* InCollectionName)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
 			// Collections made through the browser are always local.
@@ -280,7 +280,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserDestroyCollection(FContentBrowser* _self, FString* InCollectionName)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
 			mContentBrowserControl.DestroyCollection(appStringFromFString(InCollectionName), ContentBrowser.EBrowserCollectionType.CollectionType_LocalCollection);
@@ -289,7 +289,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSelectCollection(FContentBrowser* _self, FString* InCollectionToSelect, EGADCollection.Type InCollectionType)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
 			mContentBrowserControl.SelectCollection(appStringFromFString(InCollectionToSelect), (ContentBrowser.EBrowserCollectionType)InCollectionType);
@@ -298,7 +298,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserGoToSearch(FContentBrowser* _self)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)_self + 12));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 12));
 		if (mContentBrowserControl != null)
 		{
 			mContentBrowserControl.GoToSearch();
@@ -307,7 +307,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType Event)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)(nuint)_self + 4));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)(nuint)_self + 4));
 		if (mContentBrowserControl != null)
 		{
 			// The switch is offset by 25, so case 0 is event value 25, case 35 is 60, case 36 is
@@ -387,7 +387,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType InType, uint InFlags)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)(nuint)_self + 4));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)(nuint)_self + 4));
 		// Only property-changed events with bit 0 of InFlags set cause a refresh. For example,
 		// flags 3 refresh and flags 2 do not.
 		if (mContentBrowserControl != null && InType == ECallbackEventType.ObjectPropertyChanged && ((int)InFlags & 1) != 0)
@@ -400,7 +400,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType Event, UObject* InObject)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((gu*)((nint)(nuint)_self + 4));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)(nuint)_self + 4));
 		// Only ObjectModified events reach the control, and they request a thumbnail status update
 		// for InObject.
 		if (mContentBrowserControl != null && Event == ECallbackEventType.ObjectModified)
@@ -411,12 +411,12 @@ internal partial class Module1
 
 	internal unsafe static void DestructFileDialog(WxFileDialog* _self)
 	{
-		bra((wxFileDialog*)_self);
+		DestructWxFileDialog((wxFileDialog*)_self);
 	}
 
 	[System.Security.SecuritySafeCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static gs* FrameRootConstruct(gs* _self)
+	internal unsafe static FrameRoot* FrameRootConstruct(FrameRoot* _self)
 	{
 		// The handle is allocated with no target and stored as a 32-bit value in the first four
 		// bytes of the slot. Assign must run before Arrow or ToFrame return anything but null.
@@ -427,7 +427,7 @@ internal partial class Module1
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void FrameRootDestruct(gs* _self)
+	internal unsafe static void FrameRootDestruct(FrameRoot* _self)
 	{
 		// Destruct frees the handle and zeroes the slot. Any later access passes zero to
 		// GCHandle.FromIntPtr, which throws, so the slot must be constructed again before reuse.
@@ -439,7 +439,7 @@ internal partial class Module1
 
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static gs* FrameRootAssign(gs* _self, MWPFFrame WPFFrame)
+	internal unsafe static FrameRoot* FrameRootAssign(FrameRoot* _self, MWPFFrame WPFFrame)
 	{
 		// Assign replaces only the target; the handle value stored in the slot stays the same.
 		nint value = new System.IntPtr(*(int*)_self);
@@ -449,7 +449,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static MWPFFrame FrameRootToFrame(gs* _self)
+	internal unsafe static MWPFFrame FrameRootToFrame(FrameRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -457,7 +457,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static MWPFFrame FrameRootArrow(gs* _self)
+	internal unsafe static MWPFFrame FrameRootArrow(FrameRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -466,7 +466,7 @@ internal partial class Module1
 
 	[System.Security.SecuritySafeCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static gt* AboutPanelRootConstruct(gt* _self)
+	internal unsafe static AboutPanelRoot* AboutPanelRootConstruct(AboutPanelRoot* _self)
 	{
 		System.IntPtr pointer = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
 		*(int*)_self = (int)pointer.ToPointer();
@@ -475,7 +475,7 @@ internal partial class Module1
 
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static void AboutPanelRootDestruct(gt* _self)
+	internal unsafe static void AboutPanelRootDestruct(AboutPanelRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -485,7 +485,7 @@ internal partial class Module1
 
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static gt* AboutPanelRootAssign(gt* _self, MAboutScreenPanel AboutScreenPanel)
+	internal unsafe static AboutPanelRoot* AboutPanelRootAssign(AboutPanelRoot* _self, MAboutScreenPanel AboutScreenPanel)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -494,7 +494,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static MAboutScreenPanel AboutPanelRootToPanel(gt* _self)
+	internal unsafe static MAboutScreenPanel AboutPanelRootToPanel(AboutPanelRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -502,7 +502,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static MAboutScreenPanel AboutPanelRootArrow(gt* _self)
+	internal unsafe static MAboutScreenPanel AboutPanelRootArrow(AboutPanelRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -511,7 +511,7 @@ internal partial class Module1
 
 	[System.Security.SecuritySafeCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static gu* BrowserRootConstruct(gu* _self)
+	internal unsafe static BrowserRoot* BrowserRootConstruct(BrowserRoot* _self)
 	{
 		System.IntPtr pointer = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
 		*(int*)_self = (int)pointer.ToPointer();
@@ -520,7 +520,7 @@ internal partial class Module1
 
 	[System.Security.SecurityCritical]
 	[System.Diagnostics.DebuggerStepThrough]
-	internal unsafe static void BrowserRootDestruct(gu* _self)
+	internal unsafe static void BrowserRootDestruct(BrowserRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -530,7 +530,7 @@ internal partial class Module1
 
 	[System.Diagnostics.DebuggerStepThrough]
 	[System.Security.SecurityCritical]
-	internal unsafe static gu* BrowserRootAssign(gu* _self, MContentBrowserControl ContentBrowserControl)
+	internal unsafe static BrowserRoot* BrowserRootAssign(BrowserRoot* _self, MContentBrowserControl ContentBrowserControl)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -539,7 +539,7 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static MContentBrowserControl BrowserRootToControl(gu* _self)
+	internal unsafe static MContentBrowserControl BrowserRootToControl(BrowserRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -547,35 +547,35 @@ internal partial class Module1
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static MContentBrowserControl BrowserRootArrow(gu* _self)
+	internal unsafe static MContentBrowserControl BrowserRootArrow(BrowserRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
 		return (MContentBrowserControl)gCHandle.Target;
 	}
 
-	internal unsafe static void DestructContainerA(hk* _self)
+	internal unsafe static void DestructContainerA(ContainerA* _self)
 	{
-		bqk((hn*)_self);
+		DestructContainerBaseA((ContainerBaseA*)_self);
 	}
 
-	internal unsafe static void DestructContainerB(hl* _self)
+	internal unsafe static void DestructContainerB(ContainerB* _self)
 	{
-		bql((ho*)_self);
+		DestructContainerBaseB((ContainerBaseB*)_self);
 	}
 
-	internal unsafe static void DestructContainerC(gy* _self)
+	internal unsafe static void DestructContainerC(ContainerC* _self)
 	{
-		bqk((hn*)_self);
+		DestructContainerBaseA((ContainerBaseA*)_self);
 	}
 
-	internal unsafe static void DestructContainerD(hc* _self)
+	internal unsafe static void DestructContainerD(ContainerD* _self)
 	{
-		bql((ho*)_self);
+		DestructContainerBaseB((ContainerBaseB*)_self);
 	}
 
 	[System.Security.SecuritySafeCritical]
-	internal unsafe static System.Collections.Generic.Dictionary<string, int> DictionaryRootToDictionary(hm* _self)
+	internal unsafe static System.Collections.Generic.Dictionary<string, int> DictionaryRootToDictionary(DictionaryRoot* _self)
 	{
 		nint value = new System.IntPtr(*(int*)_self);
 		System.Runtime.InteropServices.GCHandle gCHandle = System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
@@ -588,7 +588,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* SupportedCommandTypeDeletingDestructor(FObjectSupportedCommandType* _self, uint P_0_DeletingFlag)
 	{
-		blc((FString*)((nint)_self + 8));
+		DestructString((FString*)((nint)_self + 8));
 		if ((P_0_DeletingFlag & 1) != 0)
 		{
 			delete(_self);
@@ -596,9 +596,9 @@ internal partial class Module1
 		return _self;
 	}
 
-	internal unsafe static void DestructObjectArray(cp* _self)
+	internal unsafe static void DestructObjectArray(ObjectArray* _self)
 	{
-		bsn((df*)_self);
+		DestructObjectArrayBase((ObjectArrayBase*)_self);
 	}
 
 	/// <summary>
@@ -631,36 +631,36 @@ internal partial class Module1
 		int num = InBranchName.IndexOf("/");
 		if (num == 0)
 		{
-			bbk(EName.Warning, string.Format("Encountered entry with branch name {0}. I don't know how to fix it!", InBranchName));
+			WriteLog(EName.Warning, string.Format("Encountered entry with branch name {0}. I don't know how to fix it!", InBranchName));
 			return InBranchName;
 		}
 		if (num > 0)
 		{
 			string text = InBranchName.Substring(0, num);
-			bbk(EName.Warning, string.Format("Encountered entry with branch name {0}. Fixed it; new name is {1}", InBranchName, text));
+			WriteLog(EName.Warning, string.Format("Encountered entry with branch name {0}. Fixed it; new name is {1}", InBranchName, text));
 			return text;
 		}
 		return InBranchName;
 	}
 
-	internal unsafe static void DestructIndexA(id* _self)
+	internal unsafe static void DestructIndexA(TagAssetsIndex* _self)
 	{
-		cbm((io*)_self);
+		DestructIndexBase((IndexBase*)_self);
 	}
 
-	internal unsafe static void DestructIndexB(ie* _self)
+	internal unsafe static void DestructIndexB(AssetTagsIndex* _self)
 	{
-		cbm((io*)_self);
+		DestructIndexBase((IndexBase*)_self);
 	}
 
-	internal unsafe static void DestructIndexC(ig* _self)
+	internal unsafe static void DestructIndexC(LocalTagAssetsIndex* _self)
 	{
-		cbm((io*)_self);
+		DestructIndexBase((IndexBase*)_self);
 	}
 
-	internal unsafe static void DestructIndexD(ih* _self)
+	internal unsafe static void DestructIndexD(LocalAssetTagsIndex* _self)
 	{
-		cbm((io*)_self);
+		DestructIndexBase((IndexBase*)_self);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -698,18 +698,18 @@ internal partial class Module1
 		return 1u;
 	}
 
-	internal unsafe static uint RemoveTagFromAssetsNative(FGameAssetDatabase* _self, bp* InAssetFullNames, FString* InTag)
+	internal unsafe static uint RemoveTagFromAssetsNative(FGameAssetDatabase* _self, StringArray* InAssetFullNames, FString* InTag)
 	{
-		if (!FGameAssetDatabase.RemoveTagFromAssetNames(_self, bbe(InAssetFullNames), appStringFromFString(InTag)))
+		if (!FGameAssetDatabase.RemoveTagFromAssetNames(_self, StringArrayToList(InAssetFullNames), appStringFromFString(InTag)))
 		{
 			return 0u;
 		}
 		return 1u;
 	}
 
-	internal unsafe static uint AddTagToAssetsNative(FGameAssetDatabase* _self, bp* InAssetFullNames, FString* InTag)
+	internal unsafe static uint AddTagToAssetsNative(FGameAssetDatabase* _self, StringArray* InAssetFullNames, FString* InTag)
 	{
-		if (!FGameAssetDatabase.AddTagToAssetNames(_self, bbe(InAssetFullNames), appStringFromFString(InTag)))
+		if (!FGameAssetDatabase.AddTagToAssetNames(_self, StringArrayToList(InAssetFullNames), appStringFromFString(InTag)))
 		{
 			return 0u;
 		}
@@ -729,7 +729,7 @@ internal partial class Module1
 		// The steps run in this order: read the old tag's assets, create the new tag, add the
 		// assets, then destroy the old tag only when moving. A failure part-way returns false
 		// without undoing the earlier steps.
-		awz(_self, InCurrentTagName, out InAssetFullNames);
+		GetAssetsWithTag(_self, InCurrentTagName, out InAssetFullNames);
 		if (!FGameAssetDatabase.CreateTag(_self, InNewTagName))
 		{
 			return false;
@@ -773,7 +773,7 @@ internal partial class Module1
 		default:
 			if (InType == EGADCollection.Type.LOCAL_COLLECTION)
 			{
-				axe(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName));
+				DestroyLocalTag(_self, MakeSystemTag(ESystemTagType.LocalCollection, InCollectionName));
 				return true;
 			}
 			break;
@@ -817,7 +817,7 @@ internal partial class Module1
 			break;
 		}
 		string InTag = MakeSystemTag(tagType, InCurrentCollectionName);
-		awz(_self, InTag, out InAssetFullNames);
+		GetAssetsWithTag(_self, InTag, out InAssetFullNames);
 		if (!FGameAssetDatabase.CreateCollection(_self, InNewCollectionName, InNewType))
 		{
 			return false;
@@ -876,25 +876,25 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static uint AddAssetsToCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* InAssetFullNames)
+	internal unsafe static uint AddAssetsToCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, StringArray* InAssetFullNames)
 	{
-		if (!AddAssetsToCollection(_self, appStringFromFString(InCollectionName), InType, bbe(InAssetFullNames)))
+		if (!AddAssetsToCollection(_self, appStringFromFString(InCollectionName), InType, StringArrayToList(InAssetFullNames)))
 		{
 			return 0u;
 		}
 		return 1u;
 	}
 
-	internal unsafe static uint RemoveAssetsFromCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* InAssetFullNames)
+	internal unsafe static uint RemoveAssetsFromCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, StringArray* InAssetFullNames)
 	{
-		if (!RemoveAssetsFromCollection(_self, appStringFromFString(InCollectionName), InType, bbe(InAssetFullNames)))
+		if (!RemoveAssetsFromCollection(_self, appStringFromFString(InCollectionName), InType, StringArrayToList(InAssetFullNames)))
 		{
 			return 0u;
 		}
 		return 1u;
 	}
 
-	internal unsafe static void GetAssetsInCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, bp* OutAssetFullNames)
+	internal unsafe static void GetAssetsInCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, StringArray* OutAssetFullNames)
 	{
 		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
 		string text = appStringFromFString(InCollectionName);
@@ -915,8 +915,8 @@ internal partial class Module1
 			break;
 		}
 		string InTag = MakeSystemTag(tagType, text);
-		awz(_self, InTag, out list);
-		bbf(list, OutAssetFullNames);
+		GetAssetsWithTag(_self, InTag, out list);
+		ListToStringArray(list, OutAssetFullNames);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -1007,14 +1007,14 @@ internal partial class Module1
 
 	/// <summary>
 	/// The result is "[" + type name + "]" + value. For example, type name "X" and value "Foo" give
-	/// "[X]Foo". Private collection values first go through axo, and GetTagValue strips the part
-	/// before the delimiter again.
+	/// "[X]Foo". Private collection values first go through MakePrivateCollectionValue, and
+	/// GetTagValue strips the part before the delimiter again.
 	/// </summary>
 	internal static string MakeSystemTag(ESystemTagType InSystemTagType, string TagValue)
 	{
 		if (InSystemTagType == ESystemTagType.PrivateCollection)
 		{
-			TagValue = axo(TagValue);
+			TagValue = MakePrivateCollectionValue(TagValue);
 		}
 		return string.Concat(string.Concat("[" + GADDefs.SystemTagTypeNames[(int)InSystemTagType], "]"), TagValue);
 	}
@@ -1053,7 +1053,7 @@ internal partial class Module1
 
 	internal unsafe static int CompareStrings(FString* A, FString* B)
 	{
-		return appStricmp(bzp(A), bzp(B));
+		return appStricmp(StringChars(A), StringChars(B));
 	}
 
 	internal unsafe static string GetDatabaseName(FGameAssetDatabase* _self)
@@ -1061,9 +1061,9 @@ internal partial class Module1
 		return appStringFromFString((FString*)((nint)_self + 4));
 	}
 
-	internal unsafe static void DestructIndexMap(ij* _self)
+	internal unsafe static void DestructIndexMap(NameToIndexMap* _self)
 	{
-		cbb((im*)_self);
+		DestructNameToIndexMapBase((NameToIndexMapBase*)_self);
 	}
 
 	/// <summary>
@@ -1074,11 +1074,11 @@ internal partial class Module1
 	{
 		*(int*)_self = *(int*)InColor;
 		*(int*)((nint)_self + 4) = *(int*)((nint)InColor + 4);
-		cam((da*)((nint)_self + 8), (da*)((nint)InColor + 8));
-		cap((db*)((nint)_self + 20), (db*)((nint)InColor + 20));
-		cas((dc*)((nint)_self + 32), (dc*)((nint)InColor + 32));
-		caw((dd*)((nint)_self + 44), (dd*)((nint)InColor + 44));
-		cdg((ObjectSet*)((nint)_self + 56), (ObjectSet*)((nint)InColor + 56));
+		CopyColorPointerArray((ColorPointerArray*)((nint)_self + 8), (ColorPointerArray*)((nint)InColor + 8));
+		CopyLinearColorPointerArray((LinearColorPointerArray*)((nint)_self + 20), (LinearColorPointerArray*)((nint)InColor + 20));
+		CopyVectorPointerArray((VectorPointerArray*)((nint)_self + 32), (VectorPointerArray*)((nint)InColor + 32));
+		CopyVector4PointerArray((Vector4PointerArray*)((nint)_self + 44), (Vector4PointerArray*)((nint)InColor + 44));
+		CopyObjectSet((ObjectSet*)((nint)_self + 56), (ObjectSet*)((nint)InColor + 56));
 		*(int*)((nint)_self + 68) = *(int*)((nint)InColor + 68);
 		*(int*)((nint)_self + 72) = *(int*)((nint)InColor + 72);
 		return _self;
@@ -1101,7 +1101,7 @@ internal partial class Module1
 
 	internal unsafe static void ShowImportColorsScreen()
 	{
-		if (aef == null)
+		if (GImportColorsScreen == null)
 		{
 			// This uses the same create-once pattern and 12-byte layout as the about screen: frame
 			// root at offset 4 and content root at offset 8.
@@ -1112,7 +1112,7 @@ internal partial class Module1
 			{
 				if (ptr2 != null)
 				{
-					value = azd(ptr2);
+					value = ConstructImportColorsScreen(ptr2);
 					flag2 = true;
 				}
 				else
@@ -1128,9 +1128,9 @@ internal partial class Module1
 					delete((void*)ptr2);
 				}
 			}
-			aef = value;
+			GImportColorsScreen = value;
 		}
-		FImportColorsScreen* ptr3 = aef;
-		FrameRootArrow((gs*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(baa((iu*)((nint)(nuint)ptr3 + 8)));
+		FImportColorsScreen* ptr3 = GImportColorsScreen;
+		FrameRootArrow((FrameRoot*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(ImportPanelRootToPanel((ImportPanelRoot*)((nint)(nuint)ptr3 + 8)));
 	}
 }

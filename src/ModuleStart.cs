@@ -7,7 +7,7 @@ using CrtImplementationDetails;
 /// </summary>
 internal partial class Module1
 {
-	internal static VectorRegister na, pg, qm, rp, rr, pa, rq, pu, rt, px, rf, rs, qx;
+	internal static VectorRegister VectorZero, VectorOne, VectorUnitW, VectorSmallNumber, VectorHundredth, VectorNegateW, VectorHalf, VectorNegateXYZ, VectorNegateYW, VectorNegateZW, VectorNegateXW, VectorDelta, VectorOnes;
 
 	[ModuleInitializer]
 	internal static void ModuleStart()
@@ -35,17 +35,17 @@ internal partial class Module1
 	internal unsafe static void ModuleUnload(object Source, EventArgs Arguments)
 	{
 		FGameAssetDatabase.Destroy();
-		if (aae != null)
+		if (GAboutScreen != null)
 		{
-			DestructAboutScreen(aae);
-			delete(aae);
-			aae = null;
+			DestructAboutScreen(GAboutScreen);
+			delete(GAboutScreen);
+			GAboutScreen = null;
 		}
-		if (aef != null)
+		if (GImportColorsScreen != null)
 		{
-			DestructImportColorsScreen(aef);
-			delete(aef);
-			aef = null;
+			DestructImportColorsScreen(GImportColorsScreen);
+			delete(GImportColorsScreen);
+			GImportColorsScreen = null;
 		}
 	}
 }

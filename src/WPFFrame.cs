@@ -34,4 +34,4 @@ internal class MWPFFrame : Window
 }
 
 // A 4-byte native root slot holding a GCHandle to a frame (FrameRootConstruct and the rest).
-internal struct gs { public int Handle; }
+internal struct FrameRoot { public int Handle; }

@@ -210,12 +210,12 @@ internal partial class Module1
 	// Saving and checking for errors are the host's; this stand-in logs them.
 	internal unsafe static void NativeSavePackages(PackageArray* Packages)
 	{
-		EachPackage(Packages, Record => bbk(EName.Log, "Saved package " + Record.Name));
+		EachPackage(Packages, Record => WriteLog(EName.Log, "Saved package " + Record.Name));
 	}
 
 	internal unsafe static void NativeCheckPackagesForErrors(PackageArray* Packages)
 	{
-		EachPackage(Packages, Record => bbk(EName.Log, "Checked package " + Record.Name + " for errors"));
+		EachPackage(Packages, Record => WriteLog(EName.Log, "Checked package " + Record.Name + " for errors"));
 	}
 
 	private unsafe static void EachPackage(PackageArray* Packages, Action<EngineWorld.ObjectRecord> Action)
@@ -232,6 +232,6 @@ internal partial class Module1
 	// The host runs a browsable type's command on the selected objects; this stand-in logs it.
 	internal unsafe static void NativeInvokeCustomObjectCommand(int CommandId)
 	{
-		EngineWorld.Selection.ForEach(Selected => bbk(EName.Log, string.Format("Command {0} on {1}", CommandId, EngineWorld.GetFullName((UObject*)Selected))));
+		EngineWorld.Selection.ForEach(Selected => WriteLog(EName.Log, string.Format("Command {0} on {1}", CommandId, EngineWorld.GetFullName((UObject*)Selected))));
 	}
 }

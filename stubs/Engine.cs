@@ -385,7 +385,7 @@ internal partial class Module1
 		return SecondsClock.Elapsed.TotalSeconds;
 	}
 
-	internal static void bbk(EName Event, string Text)
+	internal static void WriteLog(EName Event, string Text)
 	{
 		Console.Error.WriteLine(Event + ": " + Text);
 	}
@@ -425,14 +425,14 @@ internal partial class Module1
 	/// <summary>
 	/// The browser tells the host it has taken focus.
 	/// </summary>
-	internal unsafe static void avd(FContentBrowser* Browser)
+	internal unsafe static void NotifyBrowserFocused(FContentBrowser* Browser)
 	{
 		EngineWorld.BrowserManager.FocusedBrowser = new IntPtr(Browser);
 	}
 
-	internal unsafe static void bra(wxFileDialog* Dialog)
+	internal unsafe static void DestructWxFileDialog(wxFileDialog* Dialog)
 	{
-		blc(&Dialog->Path);
+		DestructString(&Dialog->Path);
 	}
 
 	internal static bool NativeIsMapPackageAsset(string AssetPathName)

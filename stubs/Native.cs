@@ -117,7 +117,7 @@ internal struct FFilename
 /// A native array of FStrings.
 /// </summary>
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal unsafe struct bp
+internal unsafe struct StringArray
 {
 	[FieldOffset(0)] public NativeArray Array;
 
@@ -199,7 +199,7 @@ internal unsafe struct ObjectSet
 [StructLayout(LayoutKind.Explicit, Size = 12)]
 internal unsafe struct NameArray
 {
-	[FieldOffset(0)] public bp Names;
+	[FieldOffset(0)] public StringArray Names;
 
 	public FString* GetNameString(int Index) { return Names.ItemAt(Index); }
 }
@@ -216,31 +216,32 @@ internal unsafe struct ByteArray
 
 /// <summary>
 /// The 12-byte containers behind DestructContainerA-D and DestructObjectArray: native arrays of
-/// pointers, freed by bqk, bql and bsn.
+/// pointers, freed by DestructContainerBaseA, DestructContainerBaseB and
+/// DestructObjectArrayBase.
 /// </summary>
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct hk { [FieldOffset(0)] public NativeArray Array; }
+internal struct ContainerA { [FieldOffset(0)] public NativeArray Array; }
 
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct hl { [FieldOffset(0)] public NativeArray Array; }
+internal struct ContainerB { [FieldOffset(0)] public NativeArray Array; }
 
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct gy { [FieldOffset(0)] public NativeArray Array; }
+internal struct ContainerC { [FieldOffset(0)] public NativeArray Array; }
 
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct hc { [FieldOffset(0)] public NativeArray Array; }
+internal struct ContainerD { [FieldOffset(0)] public NativeArray Array; }
 
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct hn { [FieldOffset(0)] public NativeArray Array; }
+internal struct ContainerBaseA { [FieldOffset(0)] public NativeArray Array; }
 
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct ho { [FieldOffset(0)] public NativeArray Array; }
+internal struct ContainerBaseB { [FieldOffset(0)] public NativeArray Array; }
 
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct cp { [FieldOffset(0)] public NativeArray Array; }
+internal struct ObjectArray { [FieldOffset(0)] public NativeArray Array; }
 
 [StructLayout(LayoutKind.Explicit, Size = 12)]
-internal struct df { [FieldOffset(0)] public NativeArray Array; }
+internal struct ObjectArrayBase { [FieldOffset(0)] public NativeArray Array; }
 
 internal partial class Module1
 {
@@ -270,7 +271,7 @@ internal partial class Module1
 	/// <summary>
 	/// The characters of a native string; an empty string gives "".
 	/// </summary>
-	internal unsafe static char* bzp(FString* String)
+	internal unsafe static char* StringChars(FString* String)
 	{
 		if (String->Chars.ArrayNum == 0)
 		{
@@ -282,20 +283,20 @@ internal partial class Module1
 	/// <summary>
 	/// Constructs Dest as a copy of Source.
 	/// </summary>
-	internal unsafe static FString* blb(FString* Dest, FString* Source)
+	internal unsafe static FString* CopyString(FString* Dest, FString* Source)
 	{
 		Dest->Chars.CopyFrom(&Source->Chars, sizeof(char));
 		return Dest;
 	}
 
-	internal unsafe static void blc(FString* String)
+	internal unsafe static void DestructString(FString* String)
 	{
 		String->Chars.Empty(0, sizeof(char));
 	}
 
 	internal unsafe static string appStringFromFString(FString* String)
 	{
-		return new string(bzp(String));
+		return new string(StringChars(String));
 	}
 
 	internal unsafe static int appStricmp(char* A, char* B)
@@ -306,16 +307,16 @@ internal partial class Module1
 	/// <summary>
 	/// Frees an array of strings: each string, then the array's storage.
 	/// </summary>
-	internal unsafe static void byi(bp* Strings)
+	internal unsafe static void DestructStringArray(StringArray* Strings)
 	{
 		for (int i = 0; i < Strings->Num(); i++)
 		{
-			blc(Strings->ItemAt(i));
+			DestructString(Strings->ItemAt(i));
 		}
 		Strings->Array.Empty(0, sizeof(FString));
 	}
 
-	internal unsafe static List<string> bbe(bp* Strings)
+	internal unsafe static List<string> StringArrayToList(StringArray* Strings)
 	{
 		List<string> Result = new List<string>(Strings->Num());
 		for (int i = 0; i < Strings->Num(); i++)
@@ -328,26 +329,26 @@ internal partial class Module1
 	/// <summary>
 	/// Writes the strings into the native array, replacing what it held.
 	/// </summary>
-	internal unsafe static void bbf(List<string> Strings, bp* OutStrings)
+	internal unsafe static void ListToStringArray(List<string> Strings, StringArray* OutStrings)
 	{
-		byi(OutStrings);
+		DestructStringArray(OutStrings);
 		foreach (string Text in Strings)
 		{
 			((FString*)OutStrings->Array.AddZeroed(sizeof(FString)))->Set(Text);
 		}
 	}
 
-	internal unsafe static void bqk(hn* Container)
+	internal unsafe static void DestructContainerBaseA(ContainerBaseA* Container)
 	{
 		Container->Array.Empty(0, sizeof(IntPtr));
 	}
 
-	internal unsafe static void bql(ho* Container)
+	internal unsafe static void DestructContainerBaseB(ContainerBaseB* Container)
 	{
 		Container->Array.Empty(0, sizeof(IntPtr));
 	}
 
-	internal unsafe static void bsn(df* Container)
+	internal unsafe static void DestructObjectArrayBase(ObjectArrayBase* Container)
 	{
 		Container->Array.Empty(0, sizeof(IntPtr));
 	}

@@ -48,8 +48,8 @@ internal static unsafe class Program
 		TagName.Set(Tag);
 		CopyName.Set(Tag + "Copy");
 		CollectionName.Set(Collection);
-		bp AssetNames = default(bp), InCollection = default(bp);
-		Module1.bbf(Assets, &AssetNames);
+		StringArray AssetNames = default(StringArray), InCollection = default(StringArray);
+		Module1.ListToStringArray(Assets, &AssetNames);
 
 		Report("CreateTagNative", Module1.CreateTagNative(Database, &TagName) != 0);
 		Report("AddTagToAssetsNative", Module1.AddTagToAssetsNative(Database, &AssetNames, &TagName) != 0);
@@ -66,13 +66,13 @@ internal static unsafe class Program
 			Console.WriteLine("Tags of " + Asset + ": " + string.Join(", ", Tags));
 		}
 		Module1.GetAssetsInCollectionNative(Database, &CollectionName, EGADCollection.Type.SHARED_COLLECTION, &InCollection);
-		Console.WriteLine("Assets in " + Collection + ": " + string.Join(", ", Module1.bbe(&InCollection)));
+		Console.WriteLine("Assets in " + Collection + ": " + string.Join(", ", Module1.StringArrayToList(&InCollection)));
 
-		Module1.byi(&InCollection);
-		Module1.byi(&AssetNames);
-		Module1.blc(&TagName);
-		Module1.blc(&CopyName);
-		Module1.blc(&CollectionName);
+		Module1.DestructStringArray(&InCollection);
+		Module1.DestructStringArray(&AssetNames);
+		Module1.DestructString(&TagName);
+		Module1.DestructString(&CopyName);
+		Module1.DestructString(&CollectionName);
 		FGameAssetDatabase.Destroy();
 		return 0;
 	}

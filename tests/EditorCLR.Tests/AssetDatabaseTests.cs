@@ -42,10 +42,10 @@ namespace EditorCLR.Tests
 			return Result;
 		}
 
-		private static bp* Arr(params string[] Items)
+		private static StringArray* Arr(params string[] Items)
 		{
-			bp* Result = (bp*)Module1.NativeNew(12);
-			Module1.bbf(Items.ToList(), Result);
+			StringArray* Result = (StringArray*)Module1.NativeNew(12);
+			Module1.ListToStringArray(Items.ToList(), Result);
 			return Result;
 		}
 
@@ -63,9 +63,9 @@ namespace EditorCLR.Tests
 
 		private static List<string> InCollection(FGameAssetDatabase* Db, string Name, EGADCollection.Type Type)
 		{
-			bp* Out = Arr();
+			StringArray* Out = Arr();
 			Module1.GetAssetsInCollectionNative(Db, Str(Name), Type, Out);
-			return Module1.bbe(Out);
+			return Module1.StringArrayToList(Out);
 		}
 
 		[Fact]

@@ -53,8 +53,8 @@ namespace EditorCLR.Tests
 			Assert.Equal(0, Module1.CompareStrings(&A, &B));
 			B.Set("Textures");
 			Assert.True(Module1.CompareStrings(&A, &B) < 0);
-			Module1.blc(&A);
-			Module1.blc(&B);
+			Module1.DestructString(&A);
+			Module1.DestructString(&B);
 		}
 
 		[Fact]
@@ -102,16 +102,16 @@ namespace EditorCLR.Tests
 		public void RootsHoldTheirTargetUntilDestructed()
 		{
 			int Slot = 0;
-			Module1.FrameRootConstruct((gs*)&Slot);
+			Module1.FrameRootConstruct((FrameRoot*)&Slot);
 			GCHandle Handle = GCHandle.FromIntPtr(new IntPtr(Slot));
 			Assert.Null(Handle.Target);
 
 			// What the Assign functions do: the slot keeps its handle, the handle takes the target.
 			Dictionary<string, int> Map = new Dictionary<string, int> { { "Tag", 1 } };
 			Handle.Target = Map;
-			Assert.Same(Map, Module1.DictionaryRootToDictionary((hm*)&Slot));
+			Assert.Same(Map, Module1.DictionaryRootToDictionary((DictionaryRoot*)&Slot));
 
-			Module1.FrameRootDestruct((gs*)&Slot);
+			Module1.FrameRootDestruct((FrameRoot*)&Slot);
 			Assert.Equal(0, Slot);
 		}
 	}

@@ -10,10 +10,10 @@ namespace EditorCLR.Tests
 		[Fact]
 		public void ModuleStartFillsTheVectorConstants()
 		{
-			Assert.Equal(new[] { 0f, 0f, 0f, 1f }, Components(Module1.qm));
-			Assert.Equal(new[] { -1f, -1f, -1f, 1f }, Components(Module1.pu));
-			Assert.Equal(new[] { -1f, 1f, 1f, -1f }, Components(Module1.rf));
-			Assert.Equal(new[] { 1E-05f, 1E-05f, 1E-05f, 1E-05f }, Components(Module1.rs));
+			Assert.Equal(new[] { 0f, 0f, 0f, 1f }, Components(Module1.VectorUnitW));
+			Assert.Equal(new[] { -1f, -1f, -1f, 1f }, Components(Module1.VectorNegateXYZ));
+			Assert.Equal(new[] { -1f, 1f, 1f, -1f }, Components(Module1.VectorNegateXW));
+			Assert.Equal(new[] { 1E-05f, 1E-05f, 1E-05f, 1E-05f }, Components(Module1.VectorDelta));
 		}
 
 		[Fact]

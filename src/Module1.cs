@@ -79,33 +79,33 @@ internal partial class Module1
 		{
 			// The 12-byte block is laid out with the frame root at offset 4 and the panel root at
 			// offset 8, and the offsets below depend on that.
-			FAboutScreen* ptr2 = (FAboutScreen*)(NativeNew(12u));
+			FAboutScreen* Block = (FAboutScreen*)(NativeNew(12u));
 			// The flag stays false only if the constructor throws; the finally block then frees
 			// the raw block so it does not leak.
-			bool flag2 = false;
-			FAboutScreen* value;
+			bool bConstructed = false;
+			FAboutScreen* Screen;
 			try
 			{
-				if (ptr2 != null)
+				if (Block != null)
 				{
-					value = ConstructAboutScreen(ptr2);
-					flag2 = true;
+					Screen = ConstructAboutScreen(Block);
+					bConstructed = true;
 				}
 				else
 				{
-					value = null;
-					flag2 = true;
+					Screen = null;
+					bConstructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag2)
+				if (!bConstructed)
 				{
-					delete((void*)ptr2);
+					delete((void*)Block);
 				}
 			}
 			// The screen is created once and cached. Later calls only show it again.
-			GAboutScreen = value;
+			GAboutScreen = Screen;
 		}
 		FAboutScreen* ptr3 = GAboutScreen;
 		FrameRootArrow((FrameRoot*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(AboutPanelRootToPanel((AboutPanelRoot*)((nint)(nuint)ptr3 + 8)));
@@ -628,17 +628,17 @@ internal partial class Module1
 		// A slash at index 0 is only warned about and the name is returned as is. For "main/sub"
 		// the part before the first slash, "main", is returned. A name with no slash is returned
 		// unchanged, and a null name throws.
-		int num = InBranchName.IndexOf("/");
-		if (num == 0)
+		int SlashIndex = InBranchName.IndexOf("/");
+		if (SlashIndex == 0)
 		{
 			WriteLog(EName.Warning, string.Format("Encountered entry with branch name {0}. I don't know how to fix it!", InBranchName));
 			return InBranchName;
 		}
-		if (num > 0)
+		if (SlashIndex > 0)
 		{
-			string text = InBranchName.Substring(0, num);
-			WriteLog(EName.Warning, string.Format("Encountered entry with branch name {0}. Fixed it; new name is {1}", InBranchName, text));
-			return text;
+			string FixedName = InBranchName.Substring(0, SlashIndex);
+			WriteLog(EName.Warning, string.Format("Encountered entry with branch name {0}. Fixed it; new name is {1}", InBranchName, FixedName));
+			return FixedName;
 		}
 		return InBranchName;
 	}
@@ -896,8 +896,8 @@ internal partial class Module1
 
 	internal unsafe static void GetAssetsInCollectionNative(FGameAssetDatabase* _self, FString* InCollectionName, EGADCollection.Type InType, StringArray* OutAssetFullNames)
 	{
-		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		string text = appStringFromFString(InCollectionName);
+		System.Collections.Generic.List<string> AssetFullNames = new System.Collections.Generic.List<string>();
+		string CollectionName = appStringFromFString(InCollectionName);
 		ESystemTagType tagType;
 		switch (InType)
 		{
@@ -914,9 +914,9 @@ internal partial class Module1
 			tagType = ESystemTagType.LocalCollection;
 			break;
 		}
-		string InTag = MakeSystemTag(tagType, text);
-		GetAssetsWithTag(_self, InTag, out list);
-		ListToStringArray(list, OutAssetFullNames);
+		string InTag = MakeSystemTag(tagType, CollectionName);
+		GetAssetsWithTag(_self, InTag, out AssetFullNames);
+		ListToStringArray(AssetFullNames, OutAssetFullNames);
 	}
 
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -966,14 +966,14 @@ internal partial class Module1
 		// Invalid.
 		if (Tag.Length > 0 && Tag[0] == '[' && Tag.Length > 0 && Tag[0] == '[')
 		{
-			int num = Tag.IndexOf(']');
-			if (num != -1)
+			int CloseIndex = Tag.IndexOf(']');
+			if (CloseIndex != -1)
 			{
-				string value = Tag.Substring(1, num - 1);
-				int num2 = System.Array.IndexOf(GADDefs.SystemTagTypeNames, value);
-				if (num2 != -1)
+				string TypeName = Tag.Substring(1, CloseIndex - 1);
+				int TypeIndex = System.Array.IndexOf(GADDefs.SystemTagTypeNames, TypeName);
+				if (TypeIndex != -1)
 				{
-					return (ESystemTagType)num2;
+					return (ESystemTagType)TypeIndex;
 				}
 			}
 		}
@@ -987,16 +987,16 @@ internal partial class Module1
 		// start with '[' or have no ']' yield an empty string.
 		if (Tag.Length > 0 && Tag[0] == '[' && Tag.Length > 0 && Tag[0] == '[')
 		{
-			int num = Tag.IndexOf(']');
-			if (num != -1)
+			int CloseIndex = Tag.IndexOf(']');
+			if (CloseIndex != -1)
 			{
-				string result = Tag.Substring(num + 1);
+				string result = Tag.Substring(CloseIndex + 1);
 				if (Tag.Length > 0 && Tag[0] == '[' && GetSystemTagType(Tag) == ESystemTagType.PrivateCollection)
 				{
-					int num2 = result.IndexOf(GADDefs.PrivateCollectionUserDelimiter);
-					if (num2 != -1)
+					int DelimiterIndex = result.IndexOf(GADDefs.PrivateCollectionUserDelimiter);
+					if (DelimiterIndex != -1)
 					{
-						result = result.Substring(num2 + 1);
+						result = result.Substring(DelimiterIndex + 1);
 					}
 				}
 				return result;
@@ -1088,9 +1088,9 @@ internal partial class Module1
 	{
 		// The count is read again on every pass. Only pickers whose parent frame window is visible
 		// are ticked, so hidden pickers cost nothing per frame.
-		for (uint num = 0u; num < MColorPickerPanel.GetNumColorPickerPanels(); num++)
+		for (uint PanelIndex = 0u; PanelIndex < MColorPickerPanel.GetNumColorPickerPanels(); PanelIndex++)
 		{
-			MColorPickerPanel staticColorPicker = MColorPickerPanel.GetStaticColorPicker(num);
+			MColorPickerPanel staticColorPicker = MColorPickerPanel.GetStaticColorPicker(PanelIndex);
 			MWPFFrame parentFrame = staticColorPicker?.GetParentFrame();
 			if (staticColorPicker != null && parentFrame != null && IsWindowVisible(parentFrame.GetWindowHandle()) != 0)
 			{
@@ -1105,30 +1105,30 @@ internal partial class Module1
 		{
 			// This uses the same create-once pattern and 12-byte layout as the about screen: frame
 			// root at offset 4 and content root at offset 8.
-			FImportColorsScreen* ptr2 = (FImportColorsScreen*)(NativeNew(12u));
-			bool flag2 = false;
-			FImportColorsScreen* value;
+			FImportColorsScreen* Block = (FImportColorsScreen*)(NativeNew(12u));
+			bool bConstructed = false;
+			FImportColorsScreen* Screen;
 			try
 			{
-				if (ptr2 != null)
+				if (Block != null)
 				{
-					value = ConstructImportColorsScreen(ptr2);
-					flag2 = true;
+					Screen = ConstructImportColorsScreen(Block);
+					bConstructed = true;
 				}
 				else
 				{
-					value = null;
-					flag2 = true;
+					Screen = null;
+					bConstructed = true;
 				}
 			}
 			finally
 			{
-				if (!flag2)
+				if (!bConstructed)
 				{
-					delete((void*)ptr2);
+					delete((void*)Block);
 				}
 			}
-			GImportColorsScreen = value;
+			GImportColorsScreen = Screen;
 		}
 		FImportColorsScreen* ptr3 = GImportColorsScreen;
 		FrameRootArrow((FrameRoot*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(ImportPanelRootToPanel((ImportPanelRoot*)((nint)(nuint)ptr3 + 8)));

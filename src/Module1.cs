@@ -79,7 +79,7 @@ internal partial class Module1
 		{
 			// The 12-byte block is laid out with the frame root at offset 4 and the panel root at
 			// offset 8, and the offsets below depend on that.
-			FAboutScreen* Block = (FAboutScreen*)(NativeNew(12u));
+			FAboutScreen* Block = (FAboutScreen*)NativeNew(12u);
 			// The flag stays false only if the constructor throws; the finally block then frees
 			// the raw block so it does not leak.
 			bool bConstructed = false;
@@ -101,14 +101,13 @@ internal partial class Module1
 			{
 				if (!bConstructed)
 				{
-					delete((void*)Block);
+					delete(Block);
 				}
 			}
 			// The screen is created once and cached. Later calls only show it again.
 			GAboutScreen = Screen;
 		}
-		FAboutScreen* ptr3 = GAboutScreen;
-		FrameRootArrow((FrameRoot*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(AboutPanelRootToPanel((AboutPanelRoot*)((nint)(nuint)ptr3 + 8)));
+		FrameRootArrow((FrameRoot*)((nint)GAboutScreen + 4)).SetContentAndShow(AboutPanelRootToPanel((AboutPanelRoot*)((nint)GAboutScreen + 8)));
 	}
 
 	internal unsafe static void AboutScreenOnEvent(FAboutScreen* _self, ECallbackEventType Event)
@@ -164,7 +163,7 @@ internal partial class Module1
 	{
 		// Class names are compared without regard to case, using the FString at offset 72 of the
 		// class's default object.
-		return appStricmp(StringChars((FString*)((nint)(nuint)A->GetDefaultObject(0u) + 72)), StringChars((FString*)((nint)(nuint)B->GetDefaultObject(0u) + 72)));
+		return appStricmp(StringChars((FString*)((nint)A->GetDefaultObject(0u) + 72)), StringChars((FString*)((nint)B->GetDefaultObject(0u) + 72)));
 	}
 
 	internal unsafe static void DestructSupportedCommandType(FObjectSupportedCommandType* _self)
@@ -307,7 +306,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType Event)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)(nuint)_self + 4));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 4));
 		if (mContentBrowserControl != null)
 		{
 			// The switch is offset by 25, so case 0 is event value 25, case 35 is 60, case 36 is
@@ -318,7 +317,7 @@ internal partial class Module1
 			case 0:
 				// The int at offset 8 gates reloading the selection. When it is zero, event value
 				// 25 does nothing.
-				if (*(int*)((nint)(nuint)_self + 8) != 0)
+				if (*(int*)((nint)_self + 8) != 0)
 				{
 					mContentBrowserControl.LoadSelectedObjectsIfNeeded();
 				}
@@ -368,7 +367,7 @@ internal partial class Module1
 				// selection only when the int at offset 8 is non-zero.
 				mContentBrowserControl.RequestAssetListUpdate(AssetListRefreshMode.UIOnly, 0, 1u);
 				mContentBrowserControl.RequestPackageListUpdate(false, 0);
-				if (*(int*)((nint)(nuint)_self + 8) != 0)
+				if (*(int*)((nint)_self + 8) != 0)
 				{
 					mContentBrowserControl.SyncSelectedObjectsWithGlobalSelectionSet();
 				}
@@ -387,7 +386,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType InType, uint InFlags)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)(nuint)_self + 4));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 4));
 		// Only property-changed events with bit 0 of InFlags set cause a refresh. For example,
 		// flags 3 refresh and flags 2 do not.
 		if (mContentBrowserControl != null && InType == ECallbackEventType.ObjectPropertyChanged && ((int)InFlags & 1) != 0)
@@ -400,7 +399,7 @@ internal partial class Module1
 
 	internal unsafe static void ContentBrowserSend(FContentBrowser* _self, ECallbackEventType Event, UObject* InObject)
 	{
-		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)(nuint)_self + 4));
+		MContentBrowserControl mContentBrowserControl = BrowserRootToControl((BrowserRoot*)((nint)_self + 4));
 		// Only ObjectModified events reach the control, and they request a thumbnail status update
 		// for InObject.
 		if (mContentBrowserControl != null && Event == ECallbackEventType.ObjectModified)
@@ -666,18 +665,9 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool CanCommitChanges(FGameAssetDatabase* _self)
 	{
-		int result;
 		// Changes can be committed only when both ints at offsets 200 and 208 are zero and unit
 		// testing is off. Any non-zero value blocks the commit.
-		if (*(int*)((nint)_self + 200) == 0 && *(int*)((nint)_self + 208) == 0 && GIsUnitTesting == 0)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return *(int*)((nint)_self + 200) == 0 && *(int*)((nint)_self + 208) == 0 && GIsUnitTesting == 0;
 	}
 
 	internal unsafe static uint CreateTagNative(FGameAssetDatabase* _self, FString* InTag)
@@ -964,7 +954,7 @@ internal partial class Module1
 		// GADDefs.SystemTagTypeNames and its index becomes the enum value, so that array's order
 		// must match ESystemTagType. An empty string, a missing ']' or an unknown name gives
 		// Invalid.
-		if (Tag.Length > 0 && Tag[0] == '[' && Tag.Length > 0 && Tag[0] == '[')
+		if (Tag.Length > 0 && Tag[0] == '[')
 		{
 			int CloseIndex = Tag.IndexOf(']');
 			if (CloseIndex != -1)
@@ -985,7 +975,7 @@ internal partial class Module1
 		// The value is everything after the first ']'. For private collections it is also cut
 		// after the first user delimiter, so "[T]user<delim>Name" yields "Name". Tags that do not
 		// start with '[' or have no ']' yield an empty string.
-		if (Tag.Length > 0 && Tag[0] == '[' && Tag.Length > 0 && Tag[0] == '[')
+		if (Tag.Length > 0 && Tag[0] == '[')
 		{
 			int CloseIndex = Tag.IndexOf(']');
 			if (CloseIndex != -1)
@@ -1039,16 +1029,7 @@ internal partial class Module1
 			tagType = ESystemTagType.LocalCollection;
 			break;
 		}
-		int result;
-		if (Tag.Length > 0 && Tag[0] == '[' && GetSystemTagType(Tag) == tagType)
-		{
-			result = 1;
-		}
-		else
-		{
-			result = 0;
-		}
-		return (byte)result != 0;
+		return Tag.Length > 0 && Tag[0] == '[' && GetSystemTagType(Tag) == tagType;
 	}
 
 	internal unsafe static int CompareStrings(FString* A, FString* B)
@@ -1105,7 +1086,7 @@ internal partial class Module1
 		{
 			// This uses the same create-once pattern and 12-byte layout as the about screen: frame
 			// root at offset 4 and content root at offset 8.
-			FImportColorsScreen* Block = (FImportColorsScreen*)(NativeNew(12u));
+			FImportColorsScreen* Block = (FImportColorsScreen*)NativeNew(12u);
 			bool bConstructed = false;
 			FImportColorsScreen* Screen;
 			try
@@ -1125,12 +1106,11 @@ internal partial class Module1
 			{
 				if (!bConstructed)
 				{
-					delete((void*)Block);
+					delete(Block);
 				}
 			}
 			GImportColorsScreen = Screen;
 		}
-		FImportColorsScreen* ptr3 = GImportColorsScreen;
-		FrameRootArrow((FrameRoot*)((nint)(nuint)ptr3 + 4)).SetContentAndShow(ImportPanelRootToPanel((ImportPanelRoot*)((nint)(nuint)ptr3 + 8)));
+		FrameRootArrow((FrameRoot*)((nint)GImportColorsScreen + 4)).SetContentAndShow(ImportPanelRootToPanel((ImportPanelRoot*)((nint)GImportColorsScreen + 8)));
 	}
 }

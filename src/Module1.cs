@@ -149,10 +149,10 @@ internal partial class Module1
 	/// Bit 0 of the flag selects a deleting destruction. Without it the object is only destructed
 	/// and its memory is kept.
 	/// </summary>
-	internal unsafe static void* StringArrayDeletingDestructor(StringArray* _self, uint P_0_DeletingFlag)
+	internal unsafe static void* StringArrayDeletingDestructor(StringArray* _self, uint DeletingFlags)
 	{
 		DestructStringArray(_self);
-		if ((P_0_DeletingFlag & 1) != 0)
+		if ((DeletingFlags & 1) != 0)
 		{
 			delete(_self);
 		}
@@ -585,10 +585,10 @@ internal partial class Module1
 	/// This matches DestructSupportedCommandType for the FString at offset 8, and also frees the
 	/// object when bit 0 of the flag is set.
 	/// </summary>
-	internal unsafe static void* SupportedCommandTypeDeletingDestructor(FObjectSupportedCommandType* _self, uint P_0_DeletingFlag)
+	internal unsafe static void* SupportedCommandTypeDeletingDestructor(FObjectSupportedCommandType* _self, uint DeletingFlags)
 	{
 		DestructString((FString*)((nint)_self + 8));
-		if ((P_0_DeletingFlag & 1) != 0)
+		if ((DeletingFlags & 1) != 0)
 		{
 			delete(_self);
 		}

@@ -79,7 +79,7 @@ internal partial class Module1
 		{
 			// The 12-byte block is laid out with the frame root at offset 4 and the panel root at
 			// offset 8, and the offsets below depend on that.
-			FAboutScreen* Block = (FAboutScreen*)NativeNew(12u);
+			FAboutScreen* Block = (FAboutScreen*)NativeNew((uint)sizeof(FAboutScreen));
 			// The flag stays false only if the constructor throws; the finally block then frees
 			// the raw block so it does not leak.
 			bool bConstructed = false;
@@ -312,7 +312,7 @@ internal partial class Module1
 			// The switch is offset by 25, so case 0 is event value 25, case 35 is 60, case 36 is
 			// 61, case 40 is 65 and case 41 is 66. Every other value from 25 to 64 is ignored, as
 			// is any value outside 25 to 66.
-			switch ((int)(Event - 25))
+			switch (Event - ECallbackEventType.LoadSelectedAssetsIfNeeded)
 			{
 			case 0:
 				// The int at offset 8 gates reloading the selection. When it is zero, event value
@@ -1086,7 +1086,7 @@ internal partial class Module1
 		{
 			// This uses the same create-once pattern and 12-byte layout as the about screen: frame
 			// root at offset 4 and content root at offset 8.
-			FImportColorsScreen* Block = (FImportColorsScreen*)NativeNew(12u);
+			FImportColorsScreen* Block = (FImportColorsScreen*)NativeNew((uint)sizeof(FImportColorsScreen));
 			bool bConstructed = false;
 			FImportColorsScreen* Screen;
 			try

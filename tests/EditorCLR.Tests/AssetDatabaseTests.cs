@@ -37,14 +37,14 @@ namespace EditorCLR.Tests
 
 		private static FString* Str(string Text)
 		{
-			FString* Result = (FString*)Module1.NativeNew(12);
+			FString* Result = (FString*)Module1.NativeNew((uint)sizeof(FString));
 			Result->Set(Text);
 			return Result;
 		}
 
 		private static StringArray* Arr(params string[] Items)
 		{
-			StringArray* Result = (StringArray*)Module1.NativeNew(12);
+			StringArray* Result = (StringArray*)Module1.NativeNew((uint)sizeof(StringArray));
 			Module1.ListToStringArray(Items.ToList(), Result);
 			return Result;
 		}
